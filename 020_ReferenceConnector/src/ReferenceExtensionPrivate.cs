@@ -514,85 +514,85 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 			// connector implements the matching interface.
 			if (transStorage.TransactType == ReferenceConnectorType.GenericTm || transStorage.TransactType == ReferenceConnectorType.FullTm)
 			{
-				if (transStorage.TransactSubType == TransactionSubType.CreateNewConnection && _tmBaseInterface is IReferenceConnectorExtension)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.CreateNewConnection && _tmBaseInterface is IReferenceConnectorExtension)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension).RunCreateNewConnection(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.CreateConnectionContext && _tmBaseInterface is IReferenceConnectorExtension)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.CreateConnectionContext && _tmBaseInterface is IReferenceConnectorExtension)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension).RunCreateConnectionContext(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetFuzzyTranslations && _tmBaseInterface is IReferenceConnectorExtension)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetFuzzyTranslations && _tmBaseInterface is IReferenceConnectorExtension)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension).RunGetFuzzyTranslations(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetFuzzyTranslationAtIndex && _tmBaseInterface is IReferenceConnectorExtension)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetFuzzyTranslationAtIndex && _tmBaseInterface is IReferenceConnectorExtension)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension).RunGetFuzzyTranslationAtIndex(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetSingleTranslation && _tmBaseInterface is IReferenceConnectorExtension)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetSingleTranslation && _tmBaseInterface is IReferenceConnectorExtension)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension).RunGetSingleTranslation(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetReferenceCount && _tmBaseInterface is IReferenceConnectorExtension)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetReferenceCount && _tmBaseInterface is IReferenceConnectorExtension)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension).RunGetReferenceCount(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetRefrenceNames && _tmBaseInterface is IReferenceConnectorExtension)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetReferenceNames && _tmBaseInterface is IReferenceConnectorExtension)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension).RunGetReferenceNames(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.UpdateTranslationMap && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.UpdateTranslation && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).UpdateTranslation(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.WaitOnTask && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.WaitOnTask && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).WaitOnTask();
 				}
-				if (transStorage.TransactSubType == TransactionSubType.ResetTranslationBuild && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.ResetTranslationList && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).ResetTranslationList();
 				}
-				if (transStorage.TransactSubType == TransactionSubType.StartTranslationBuild && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.BuildTranslationList && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).BuildTranslationList(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetTranslationBuildCount && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetTranslationCount && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).GetTranslationCount(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.SetThreadPoolSize && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.SetThreadPoolSize && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).SetThreadPoolSize(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetFuzzyTranslationsFromMap && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetFuzzyTranslationFromMap && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).RunGetFuzzyTranslationFromMap(ref transStorage);
 				}
 				// This check is repeated just below, so a busy-status query calls
 				// GetPluginBusyStatus twice.
-				if (transStorage.TransactSubType == TransactionSubType.GetIsBusyStatus && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.IsPluginBusy && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).GetPluginBusyStatus(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetIsBusyStatus && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.IsPluginBusy && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).GetPluginBusyStatus(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.CheckForErrors && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.HasErrors && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).HasErrors(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetErrorCount && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.ErrorCount && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).GetErrorCount(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.GetError && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.GetError && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).GetError(ref transStorage);
 				}
-				if (transStorage.TransactSubType == TransactionSubType.ClearErrors && _tmBaseInterface is IReferenceConnectorExtension2)
+				if (transStorage.TransactSubType == (int)ReferenceConnectorSubTaskType.ClearErrors && _tmBaseInterface is IReferenceConnectorExtension2)
 				{
 					(_tmBaseInterface as IReferenceConnectorExtension2).ClearErrors(ref transStorage);
 				}

@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using ReferenceConnector;
+
+namespace Host
+{
+    /// <summary>
+    /// The host application's part, and no more: creates the COM-visible classes the host would
+    /// create, makes the calls the host makes, and prints what comes back.
+    /// </summary>
+    internal static class Program
+    {
+        private const string Usage =
+            "Host.exe new <Class>\n" +
+            "Host.exe translate <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
+            "Host.exe batch <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
+            "Host.exe configure";
+
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            switch (args.FirstOrDefault())
+            {
+                case "new" when args.Length == 2:
+                case "translate" when args.Length >= 6:
+                case "batch" when args.Length >= 6:
+                    return Reference(args);
+                case "configure":
+                    new ReferenceExtensionPrivate().Configure(ReferenceConnectorType.GenericTm);
+                    return 0;
+                default:
+                    Console.Error.WriteLine(Usage);
+                    return 1;
+            }
+        }
+
+        /// <summary>
+        /// The reference-connector jobs, through ReferenceExtensionPrivate as the host calls it.
+        /// </summary>
+        private static int Reference(string[] args)
+        {
+            ReferenceExtensionPrivate extension = new ReferenceExtensionPrivate();
+            if (!extension.Initialize(ReferenceConnectorType.GenericTm, args[1]))
+            {
+                Console.WriteLine("No reference connector was found for " + args[1]);
+                return 2;
+            }
+            ReferenceConnectorTransactionStorage storage = new ReferenceConnectorTransactionStorage();
+            storage.TransactType = ReferenceConnectorType.GenericTm;
+            storage.ConnectorClassName = args[1];
+            if (args[0] == "new")
+            {
+                storage.ConnectionString = "";
+                Call(extension, ref storage, ReferenceConnectorSubTaskType.CreateNewConnection);
+                Console.WriteLine("Connected: " + storage.Connected);
+                Console.WriteLine("ConnectionString: " + storage.ConnectionString);
+                PrintError(storage);
+                return storage.Connected ? 0 : 3;
+            }
+            storage.ConnectionString = args[2];
+            storage.SourceLanguage = args[3];
+            storage.TargetLanguage = args[4];
+            Call(extension, ref storage, ReferenceConnectorSubTaskType.CreateConnectionContext);
+            Console.WriteLine("Connected: " + storage.Connected);
+            PrintError(storage);
+            if (!storage.Connected)
+            {
+                return 3;
+            }
+            string[] texts = args.Skip(5).ToArray();
+            if (args[0] == "batch")
+            {
+                Batch(extension, ref storage, texts);
+                return 0;
+            }
+            foreach (string text in texts)
+            {
+                storage.SearchString = text;
+                storage.SourceText = text;
+                storage.TargetText = "";
+                storage.TranslationCount = 0;
+                Call(extension, ref storage, ReferenceConnectorSubTaskType.GetSingleTranslation);
+                Console.WriteLine("Source: " + text);
+                Console.WriteLine("TargetText: " + (storage.TranslationCount > 0 ? storage.TargetText : ""));
+                PrintError(storage);
+                storage.SearchString = text;
+                storage.FuzzyThreshold = 50;
+                storage.TranslationCount = 0;
+                Call(extension, ref storage, ReferenceConnectorSubTaskType.GetFuzzyTranslations);
+                int count = storage.TranslationCount;
+                for (int i = 0; i < count; i++)
+                {
+                    storage.TranslationNumber = i;
+                    Call(extension, ref storage, ReferenceConnectorSubTaskType.GetFuzzyTranslationAtIndex);
+                    Console.WriteLine("Match " + (i + 1) + ": " + storage.PercentageMatch + "% " + storage.SourceText + " => " + storage.TargetText);
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// The IReferenceConnectorExtension2 path: the segments are queued, waited on, then read
+        /// back from the connector's map with the errors it kept.
+        /// </summary>
+        private static void Batch(ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, string[] texts)
+        {
+            storage.MinThreads = 2;
+            storage.MaxThreads = 8;
+            Call(extension, ref storage, ReferenceConnectorSubTaskType.SetThreadPoolSize);
+            Call(extension, ref storage, ReferenceConnectorSubTaskType.ResetTranslationList);
+            for (int i = 0; i < texts.Length; i++)
+            {
+                storage.SourceSegmentNumber = i;
+                storage.SearchString = texts[i];
+                storage.SourceText = texts[i];
+                Call(extension, ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
+            }
+            Call(extension, ref storage, ReferenceConnectorSubTaskType.IsPluginBusy);
+            Console.WriteLine("Busy: " + storage.PluginIsBusy);
+            Call(extension, ref storage, ReferenceConnectorSubTaskType.WaitOnTask);
+            for (int i = 0; i < texts.Length; i++)
+            {
+                storage.SourceSegmentNumber = i;
+                storage.TargetText = "";
+                Call(extension, ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);
+                if (storage.TranslationCount > 0)
+                {
+                    Call(extension, ref storage, ReferenceConnectorSubTaskType.GetFuzzyTranslationFromMap);
+                }
+                Console.WriteLine("Segment " + i + ": " + texts[i] + " => " + storage.TargetText);
+            }
+            Call(extension, ref storage, ReferenceConnectorSubTaskType.HasErrors);
+            Call(extension, ref storage, ReferenceConnectorSubTaskType.ErrorCount);
+            Console.WriteLine("HasErrors: " + storage.HasErrors + ", ErrorCount: " + storage.ErrorCount);
+            if (!storage.HasErrors)
+            {
+                return;
+            }
+            for (int i = 0; i < texts.Length; i++)
+            {
+                ReferenceConnectorTransactionStorage error = storage;
+                error.SourceSegmentNumber = i;
+                error.ErrorMsg = "";
+                Call(extension, ref error, ReferenceConnectorSubTaskType.GetError);
+                if (!string.IsNullOrEmpty(error.ErrorMsg))
+                {
+                    Console.WriteLine("Error " + i + ": " + error.ErrorMsg);
+                }
+            }
+        }
+
+        private static void Call(ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, ReferenceConnectorSubTaskType subType)
+        {
+            storage.TransactSubType = (int)subType;
+            extension.Process(ref storage);
+        }
+
+        private static void PrintError(ReferenceConnectorTransactionStorage storage)
+        {
+            if (!string.IsNullOrEmpty(storage.ErrorMsg))
+            {
+                Console.WriteLine("ErrorMsg: " + storage.ErrorMsg);
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using ReferenceConnector;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    /// <summary>
+    /// What 020's loader does before any connector is involved.
+    /// </summary>
+    public class ReferenceConnectorTests : IDisposable
+    {
+        private readonly string emptyPublic = Path.Combine(Path.GetTempPath(), "backend-empty-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            Deployment.Use();
+            if (Directory.Exists(emptyPublic))
+            {
+                Directory.Delete(emptyPublic, true);
+            }
+        }
+
+        [Fact]
+        public void PluginDirectoryIsUnderTheCommonDesktopsParent()
+        {
+            Deployment.Use(emptyPublic);
+            Assert.Null(PluginHelpers.GetPluginDirectory());
+            string plugins = Path.Combine(emptyPublic, "Contoso Labs", "Catalyst 2023", "Plugin");
+            Directory.CreateDirectory(plugins);
+            Assert.Equal(plugins, PluginHelpers.GetPluginDirectory().Replace('\\', '/'));
+        }
+
+        [Fact]
+        public void NothingIsLoadedFromAnEmptyOrMissingFolder()
+        {
+            ReferenceExtensionPrivate extension = new ReferenceExtensionPrivate();
+            Assert.False(extension.Initialize(ReferenceConnectorType.None, ""));
+            Deployment.Use(emptyPublic);
+            Assert.False(extension.Initialize(ReferenceConnectorType.GenericTm, "AnyConnector"));
+            Directory.CreateDirectory(Path.Combine(emptyPublic, "Contoso Labs", "Catalyst 2023", "Plugin"));
+            Assert.False(extension.Initialize(ReferenceConnectorType.GenericTm, "AnyConnector"));
+
+            ReferenceConnectorTransactionStorage storage = new ReferenceConnectorTransactionStorage();
+            storage.TransactType = ReferenceConnectorType.GenericTm;
+            storage.TransactSubType = (int)ReferenceConnectorSubTaskType.GetSingleTranslation;
+            storage.OperationHandled = true;
+            extension.Process(ref storage);
+            Assert.False(storage.OperationHandled);
+        }
+    }
+}
