@@ -13,7 +13,7 @@ using Newtonsoft.Json;
 
 namespace GoogleAPIConnector
 {
-  [ReferenceConnectorAttribute(ReferenceConnectorType.Generic)]
+  [ReferenceConnectorAttribute(ReferenceConnectorType.GenericMt)]
   [ConnectorIdentifier("Google Paid MT Service")]
   public sealed class GoogleConnector : IReferenceConnectorExtension2
   {
@@ -342,7 +342,7 @@ namespace GoogleAPIConnector
       try
       {
         string connectionString = String.Format(CultureInfo.InvariantCulture,
-          "https://www.googleapis.com/language/translate/v2?key={0}&source={1}&target={2}&q={3}",
+          ServiceBase("https://www.googleapis.com") + "/language/translate/v2?key={0}&source={1}&target={2}&q={3}",
           GoogleAPIKey, Languages.SourceLanguage, Languages.TargetLanguage, SourceText);
         return connectionString;
       }
@@ -352,12 +352,20 @@ namespace GoogleAPIConnector
       }
     }
 
+    /// <summary>
+    /// The service's fixed address, or the base that GOOGLEAPICONNECTOR_URL names when it is set.
+    /// </summary>
+    internal static string ServiceBase(string fixedAddress)
+    {
+      return Environment.GetEnvironmentVariable("GOOGLEAPICONNECTOR_URL")?.TrimEnd('/') ?? fixedAddress;
+    }
+
     public static string GenerateGoogleLanguagestring(string GoogleAPIKey)
     {
       try
       {
         string connectionString = String.Format(CultureInfo.InvariantCulture,
-          "https://www.googleapis.com/language/translate/v2/languages?key={0}&target=en", GoogleAPIKey);
+          ServiceBase("https://www.googleapis.com") + "/language/translate/v2/languages?key={0}&target=en", GoogleAPIKey);
         return connectionString;
       }
       catch (Exception)

@@ -4,7 +4,6 @@ using System.Resources;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Diagnostics;
-using ReferenceExtension.BeTranslated.CommonTypes;
 
 namespace GoogleAPIConnector
 {
@@ -241,7 +240,7 @@ namespace GoogleAPIConnector
             _ConnectionDetails.GoogleAPIKey = txtGoogleAPI.Text.Trim();
 
             string strResults = "";
-            string TestAddress = "http://www.google.com";
+            string TestAddress = GoogleConnector.ServiceBase("http://www.google.com");
             // The proxy is tested against a plain site before the key. A network or proxy failure
             // is then reported as a proxy error rather than as a bad key.
             _ConnectionDetails.IsValidProxy = vConnectionObj.GetServiceResponse(_ConnectionDetails, TestAddress, ref strResults);

@@ -284,8 +284,12 @@ namespace GoogleAPIConnector
             return strHeader[1];
         }
 
+        /// <summary>
+        /// Returns once every queued request has signalled, leaving the counter at its initial 1.
+        /// </summary>
         public void WaitOnTask()
         {
+            SpinWait.SpinUntil(() => finished.CurrentCount <= 1);
         }
 
         #region Google Related Logic

@@ -68,7 +68,7 @@ namespace GoogleMT
 
 
 
-    [ReferenceConnectorAttribute(ReferenceConnector.ReferenceConnectorType.ConnectorType_MT)]
+    [ReferenceConnectorAttribute(ReferenceConnector.ReferenceConnectorType.GenericMt)]
 
     [ConnectorIdentifier("GoogleTranslate")]
 
@@ -80,7 +80,7 @@ namespace GoogleMT
         /// Format slots: {0} is the source code, {1} the target code, {2} the segment text. All
         /// three come from the "src|trg" pair and the cleaned search string.
         /// </summary>
-        private const string V2_GOOGLE_TRANSLATE_URL = "https://translate.googleapis.com/translate_a/single?client=gtx&sl={0}&tl={1}&dt=t&q={2}";
+        private static string V2_GOOGLE_TRANSLATE_URL => ServiceBase("https://translate.googleapis.com") + "/translate_a/single?client=gtx&sl={0}&tl={1}&dt=t&q={2}";
 
         private MTSetup MTSettings;
 
@@ -584,6 +584,10 @@ namespace GoogleMT
 
         {
 
+        }
+
+        void IReferenceConnectorBase.Configure()
+        {
         }
 
         #endregion
@@ -1514,7 +1518,7 @@ namespace GoogleMT
             // whether a direct or proxied route exists.
             WebRequest request;
 
-            Uri pingURI = new Uri("http://www.google.com");
+            Uri pingURI = new Uri(ServiceBase("http://www.google.com"));
 
             try
 
@@ -1699,6 +1703,14 @@ namespace GoogleMT
 
             return strText;
 
+        }
+
+        /// <summary>
+        /// The service's fixed address, or the base that GOOGLEMT_URL names when it is set.
+        /// </summary>
+        private static string ServiceBase(string fixedAddress)
+        {
+            return Environment.GetEnvironmentVariable("GOOGLEMT_URL")?.TrimEnd('/') ?? fixedAddress;
         }
 
         #endregion

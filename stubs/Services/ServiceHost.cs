@@ -1,0 +1,108 @@
+// Stand-in for the outside services: one HttpListener on 127.0.0.1, each API under its own prefix.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace Services
+{
+    public class ServiceHost : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Dictionary<string, Action<HttpListenerContext, string>> apis = new Dictionary<string, Action<HttpListenerContext, string>>();
+
+        /// <summary>The API keys and tokens it accepts.</summary>
+        public HashSet<string> Keys { get; } = new HashSet<string>();
+
+        /// <summary>The users it accepts, as NAME:PASSWORD.</summary>
+        public HashSet<string> Users { get; } = new HashSet<string>();
+
+        /// <summary>The tab-separated translation units the TM servers start with.</summary>
+        public string TranslationUnitsFile { get; set; }
+
+        public string BaseUrl { get; }
+
+        public ServiceHost(int port)
+        {
+            BaseUrl = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(BaseUrl);
+            apis["/googleapi"] = new GoogleApi(this).Handle;
+            apis["/googlemt"] = GoogleMt.Handle;
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            new Thread(Listen) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        private void Listen()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                ThreadPool.QueueUserWorkItem(_ => Serve(context));
+            }
+        }
+
+        private void Serve(HttpListenerContext context)
+        {
+            string path = context.Request.Url.AbsolutePath;
+            try
+            {
+                foreach (KeyValuePair<string, Action<HttpListenerContext, string>> api in apis)
+                {
+                    if (path == api.Key || path.StartsWith(api.Key + "/"))
+                    {
+                        api.Value(context, path.Substring(api.Key.Length));
+                        return;
+                    }
+                }
+                Reply(context, 404, "text/plain", "Not found");
+            }
+            catch (Exception e)
+            {
+                Reply(context, 500, "text/plain", e.Message);
+            }
+        }
+
+        /// <summary>The plain MT stand-in: the source text, tags kept, after the target language code.</summary>
+        public static string MachineTranslate(string targetLanguage, string text)
+        {
+            return "[" + targetLanguage + "] " + text;
+        }
+
+        public static string ReadBody(HttpListenerContext context)
+        {
+            using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        public static void Reply(HttpListenerContext context, int status, string contentType, string body)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = contentType;
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+    }
+}
