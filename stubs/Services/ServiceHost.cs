@@ -56,7 +56,8 @@ namespace Services
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => Serve(context));
+                // Own threads, not the pool: a connector in the same process may limit the pool.
+                new Thread(() => Serve(context)) { IsBackground = true }.Start();
             }
         }
 

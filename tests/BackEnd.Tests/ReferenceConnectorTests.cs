@@ -50,3 +50,37 @@ namespace BackEnd.Tests
         }
     }
 }
+
+namespace BackEnd.Tests
+{
+    /// <summary>
+    /// How 020 picks one of the deployed connectors (011 and 012, both MT).
+    /// </summary>
+    public class ConnectorChoiceTests
+    {
+        [Fact]
+        public void ChoosesByClassNameIdentifierOrTitle()
+        {
+            Assert.Equal("GoogleConnector", Stand.Loaded(Stand.Load("GoogleConnector")));
+            Assert.Equal("GoogleTranslateConnector", Stand.Loaded(Stand.Load("GoogleTranslateConnector")));
+            Assert.Equal("GoogleConnector", Stand.Loaded(Stand.Load("Google Paid MT Service")));
+            Assert.Equal("GoogleTranslateConnector", Stand.Loaded(Stand.Load("GoogleTranslate")));
+            Assert.Equal("GoogleTranslateConnector", Stand.Loaded(Stand.Load("GoogleMT")));
+            Assert.Null(Stand.Load("NoSuchConnector"));
+        }
+
+        [Fact]
+        public void UserPicksFromTheListWhenNoNameIsGiven()
+        {
+            ReferenceExtensionPrivate extension = null;
+            Stand.WithDialogs(() => extension = Stand.Load(null), dialog =>
+            {
+                System.Windows.Forms.ListView list = (System.Windows.Forms.ListView)dialog.Controls.Find("connectorListBox", true)[0];
+                Assert.Equal(2, list.Items.Count);
+                list.FindItemWithText("GoogleMT").Selected = true;
+                dialog.Press("okButton");
+            });
+            Assert.Equal("GoogleTranslateConnector", Stand.Loaded(extension));
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using ReferenceConnector;
+using Services;
+
+namespace BackEnd.Tests
+{
+    /// <summary>
+    /// The Services stand-in, started once in-process on a free loopback port, with the
+    /// environment variables that point the connectors at it; and the host's calls into 020.
+    /// </summary>
+    internal static class Stand
+    {
+        public const string Key = "TEST-KEY";
+
+        public static readonly ServiceHost Services = Start();
+
+        private static ServiceHost Start()
+        {
+            Deployment.Use();
+            ServiceHost host = new ServiceHost(FreePort());
+            host.Keys.Add(Key);
+            host.Start();
+            Environment.SetEnvironmentVariable("GOOGLEAPICONNECTOR_URL", host.BaseUrl + "googleapi");
+            Environment.SetEnvironmentVariable("GOOGLEMT_URL", host.BaseUrl + "googlemt");
+            return host;
+        }
+
+        public static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Initialize(GenericTm, className) as the host calls it; null when nothing was loaded.
+        /// </summary>
+        public static ReferenceExtensionPrivate Load(string className)
+        {
+            _ = Services;
+            ReferenceExtensionPrivate extension = new ReferenceExtensionPrivate();
+            return extension.Initialize(ReferenceConnectorType.GenericTm, className) ? extension : null;
+        }
+
+        /// <summary>
+        /// The connector class 020 created.
+        /// </summary>
+        public static string Loaded(ReferenceExtensionPrivate extension)
+        {
+            object connector = typeof(ReferenceExtensionPrivate).GetField("_tmBaseInterface", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(extension);
+            return connector?.GetType().Name;
+        }
+
+        public static ReferenceConnectorTransactionStorage Storage(string connectionString = "", string source = null, string target = null)
+        {
+            ReferenceConnectorTransactionStorage storage = new ReferenceConnectorTransactionStorage();
+            storage.TransactType = ReferenceConnectorType.GenericTm;
+            storage.ConnectionString = connectionString;
+            storage.SourceLanguage = source;
+            storage.TargetLanguage = target;
+            return storage;
+        }
+
+        public static void Call(this ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, ReferenceConnectorSubTaskType subType)
+        {
+            storage.TransactSubType = (int)subType;
+            extension.Process(ref storage);
+        }
+
+        /// <summary>
+        /// Opens the connection and translates one text with GetSingleTranslation.
+        /// </summary>
+        public static ReferenceConnectorTransactionStorage Translate(this ReferenceExtensionPrivate extension, string connectionString, string source, string target, string text)
+        {
+            ReferenceConnectorTransactionStorage storage = Storage(connectionString, source, target);
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateConnectionContext);
+            if (storage.Connected)
+            {
+                storage.SearchString = text;
+                storage.SourceText = text;
+                extension.Call(ref storage, ReferenceConnectorSubTaskType.GetSingleTranslation);
+            }
+            return storage;
+        }
+
+        /// <summary>
+        /// Runs a job that shows dialogs, driving each new dialog the way a user would: a WinForms
+        /// timer finds it and hands it to the next step, which fills its fields and clicks.
+        /// </summary>
+        public static void WithDialogs(Action job, params Action<Form>[] steps)
+        {
+            int next = 0;
+            Form handled = null;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (top == null || top == handled || next >= steps.Length)
+                {
+                    return;
+                }
+                handled = top;
+                steps[next++](top);
+            };
+            timer.Start();
+            try
+            {
+                job();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        public static void Set(this Form form, string name, string text)
+        {
+            form.Controls.Find(name, true).Single().Text = text;
+        }
+
+        public static void Tick(this Form form, string name)
+        {
+            ((CheckBox)form.Controls.Find(name, true).Single()).Checked = true;
+        }
+
+        public static void Press(this Form form, string name)
+        {
+            ((Button)form.Controls.Find(name, true).Single()).PerformClick();
+        }
+    }
+}
