@@ -48,7 +48,7 @@ namespace DeepLConnector
 			m_ConnectionDetails.IsValidAPIKey=false;
 			m_ConnectionDetails.PortNumber="";
 			m_ConnectionDetails.ProxyServer="";
-			m_ConnectionDetails.HostName = "https://api.deepl.com/v1";
+			m_ConnectionDetails.HostName = ServiceBase("https://api.deepl.com/v1");
 			m_SegmentsToTranslate=new SegmentsToTranslate();
 		}
 
@@ -479,14 +479,14 @@ namespace DeepLConnector
 				//Perform a get to a well-known URI to test the proxy
 				string ResponseString = "";
 				string savedHostName = m_ConnectionDetails.HostName;
-				m_ConnectionDetails.HostName = "https://www.google.com";
+				m_ConnectionDetails.HostName = ServiceBase("https://www.google.com");
 				bool ret = DoHttpGet(ref ResponseString, "");
 				m_ConnectionDetails.HostName = savedHostName;
 				return ret;
 			}
 			catch(Exception e)
 			{
-				m_ConnectionDetails.HostName = "https://api.deepl.com/v1";
+				m_ConnectionDetails.HostName = ServiceBase("https://api.deepl.com/v1");
 				throw e;
 			}
 		}
@@ -568,6 +568,14 @@ namespace DeepLConnector
 		public bool	GetBusyStatus()
 		{
 			return finished.CurrentCount > 1;
+		}
+
+		/// <summary>
+		/// The service's fixed address, or the base that DEEPLCONNECTOR_URL names when it is set.
+		/// </summary>
+		private static string ServiceBase(string fixedAddress)
+		{
+			return Environment.GetEnvironmentVariable("DEEPLCONNECTOR_URL")?.TrimEnd('/') ?? fixedAddress;
 		}
 
 		public string ProxyServer

@@ -37,3 +37,39 @@ namespace DeepLConnector
 		public List<Translation> translations;
 	}
 }
+
+namespace DeepLConnector
+{
+	/// <summary>
+	/// The connection settings DeepLHelper holds: the key, the service and proxy addresses, and the
+	/// language pair found by AreTTKLanguagesSupported.
+	/// </summary>
+	public struct ConnectionDetails
+	{
+		public string ApiKey;
+		public string ProxyServer;
+		public string PortNumber;
+		public string HostName;
+		public bool UseProxy;
+		public bool IsValidAPIKey;
+		public bool IsValidProxy;
+		public DeepLLanguage SourceLang;
+		public DeepLLanguage TargetLang;
+	}
+
+	/// <summary>
+	/// One entry of the service's language list; field names match its JSON "language" and "name".
+	/// </summary>
+	public struct DeepLLanguage
+	{
+		public string Language;
+		public string Name;
+	}
+
+	/// <summary>
+	/// The segments queued for translation.
+	/// </summary>
+	public class SegmentsToTranslate : List<ReferenceConnectorTransactionStorage>
+	{
+	}
+}

@@ -18,7 +18,7 @@ using System.Linq;
 namespace LorviLio
 {
   // Add an accessible ConnectorIdentifier for external usage
-  [ReferenceConnector.ReferenceConnector(ReferenceConnectorType.ConnectorType_MT)]
+  [ReferenceConnector.ReferenceConnector(ReferenceConnectorType.GenericMt)]
   [ReferenceConnector.ConnectorIdentifier("TalbeRio AI Connector")]
   public class LorviLio : IReferenceConnectorExtension
   {

@@ -30,6 +30,8 @@ namespace Services
             listener.Prefixes.Add(BaseUrl);
             apis["/googleapi"] = new GoogleApi(this).Handle;
             apis["/googlemt"] = GoogleMt.Handle;
+            apis["/deepl"] = new DeepL(this).Handle;
+            apis["/lorvilio"] = new LorviLio(this).Handle;
         }
 
         public void Start()
@@ -86,6 +88,28 @@ namespace Services
         public static string MachineTranslate(string targetLanguage, string text)
         {
             return "[" + targetLanguage + "] " + text;
+        }
+
+        /// <summary>A JSON string literal, escaping only what JSON requires (tags stay as they are).</summary>
+        public static string JsonString(string text)
+        {
+            StringBuilder json = new StringBuilder("\"");
+            foreach (char c in text)
+            {
+                if (c == '"' || c == '\\')
+                {
+                    json.Append('\\').Append(c);
+                }
+                else if (c < ' ')
+                {
+                    json.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    json.Append(c);
+                }
+            }
+            return json.Append('"').ToString();
         }
 
         public static string ReadBody(HttpListenerContext context)

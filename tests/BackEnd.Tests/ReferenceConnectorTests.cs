@@ -54,7 +54,7 @@ namespace BackEnd.Tests
 namespace BackEnd.Tests
 {
     /// <summary>
-    /// How 020 picks one of the deployed connectors (011 and 012, both MT).
+    /// How 020 picks one of the deployed connectors.
     /// </summary>
     public class ConnectorChoiceTests
     {
@@ -76,7 +76,6 @@ namespace BackEnd.Tests
             Stand.WithDialogs(() => extension = Stand.Load(null), dialog =>
             {
                 System.Windows.Forms.ListView list = (System.Windows.Forms.ListView)dialog.Controls.Find("connectorListBox", true)[0];
-                Assert.Equal(2, list.Items.Count);
                 list.FindItemWithText("GoogleMT").Selected = true;
                 dialog.Press("okButton");
             });

@@ -27,6 +27,7 @@ namespace BackEnd.Tests
             host.Start();
             Environment.SetEnvironmentVariable("GOOGLEAPICONNECTOR_URL", host.BaseUrl + "googleapi");
             Environment.SetEnvironmentVariable("GOOGLEMT_URL", host.BaseUrl + "googlemt");
+            Environment.SetEnvironmentVariable("DEEPLCONNECTOR_URL", host.BaseUrl + "deepl");
             return host;
         }
 
@@ -77,9 +78,10 @@ namespace BackEnd.Tests
         /// <summary>
         /// Opens the connection and translates one text with GetSingleTranslation.
         /// </summary>
-        public static ReferenceConnectorTransactionStorage Translate(this ReferenceExtensionPrivate extension, string connectionString, string source, string target, string text)
+        public static ReferenceConnectorTransactionStorage Translate(this ReferenceExtensionPrivate extension, string connectionString, string source, string target, string text, bool batchMode = false)
         {
             ReferenceConnectorTransactionStorage storage = Storage(connectionString, source, target);
+            storage.BatchMode = batchMode;
             extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateConnectionContext);
             if (storage.Connected)
             {
