@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 namespace ZennoVel
 {
     [ReferenceConnector(
-        ReferenceConnector.ReferenceConnectorType.ReferenceConnector)]
+        ReferenceConnector.ReferenceConnectorType.GenericMt)]
 
     public sealed class ZennoVel : IReferenceConnectorExtension, IReferenceConnectorBase
     {

@@ -25,7 +25,10 @@ namespace ZennoVel
         public const string ApiStatus = "status";
         public const string ApiTranslation = "translation";
         public const string ApiError = "error";
-        public const string BaseUrl = "https://app.welvotia.com/api/";
+        /// <summary>
+        /// The service's fixed address, or the base that ZENNOVEL_URL names when it is set.
+        /// </summary>
+        public static string BaseUrl => Environment.GetEnvironmentVariable("ZENNOVEL_URL") is string url ? url.TrimEnd('/') + "/" : "https://app.welvotia.com/api/";
         public static ZennoVelServiceHelper Instance
         {
             get
@@ -192,6 +195,8 @@ namespace ZennoVel
                     responseFromServer += line;
                     line = responseReader.ReadLine();
                 }
+                // Closing the reader closes the response and frees its connection for the next call.
+                responseReader.Close();
                 // GET replies are logged in full; POST replies are not logged here.
                 ZennoVel.LogMessage(responseFromServer, null, true);
                 return responseFromServer;
@@ -235,6 +240,8 @@ namespace ZennoVel
                     responseFromServer += line;
                     line = responseReader.ReadLine();
                 }
+                // Closing the reader closes the response and frees its connection for the next call.
+                responseReader.Close();
                 return responseFromServer;
             }
             catch (Exception ex)

@@ -54,7 +54,7 @@ namespace MSTranslatorConnector
 			set{ _SourceFuzzy = value; }
 		}
 	}
-	[ReferenceConnectorAttribute(ReferenceConnectorType.StockOMatic)]
+	[ReferenceConnectorAttribute(ReferenceConnectorType.GenericMt)]
     [ConnectorIdentifier("MS Translator Connector")]
     public sealed class MSTranslatorConnector : IReferenceConnectorExtension
     {
@@ -107,7 +107,7 @@ namespace MSTranslatorConnector
         /// <returns>true if successful, false otherwise</returns>
         private bool GetLanguagesForTranslate()
         {
-            string uri = "https://api.cognitive.microsofttranslator.com/languages?api-version=3.0";
+            string uri = ServiceBase("https://api.cognitive.microsofttranslator.com") + "/languages?api-version=3.0";
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri);
             req.ContentLength = 0;
             req.Method = "GET";
@@ -292,7 +292,7 @@ namespace MSTranslatorConnector
                         return;
                     }
 
-					string uri = "https://api.cognitive.microsofttranslator.com/translate?api-version=3.0&from=" + srcLang + "&to=" + trgLang+"&textType=html";
+					string uri = ServiceBase("https://api.cognitive.microsofttranslator.com") + "/translate?api-version=3.0&from=" + srcLang + "&to=" + trgLang+"&textType=html";
                     if (_Category.Length > 0)
                         uri += "&category=" + _Category;
 
@@ -354,6 +354,18 @@ namespace MSTranslatorConnector
 
         void IReferenceConnectorExtension.RunGetFuzzyTranslations(ref ReferenceConnectorTransactionStorage transStorage)
         {
+        }
+
+        void IReferenceConnectorBase.Configure()
+        {
+        }
+
+        /// <summary>
+        /// The service's fixed address, or the base that MSTRANSLATORCONNECTOR_URL names when it is set.
+        /// </summary>
+        private static string ServiceBase(string fixedAddress)
+        {
+            return Environment.GetEnvironmentVariable("MSTRANSLATORCONNECTOR_URL")?.TrimEnd('/') ?? fixedAddress;
         }
     }
 

@@ -32,6 +32,8 @@ namespace Services
             apis["/googlemt"] = GoogleMt.Handle;
             apis["/deepl"] = new DeepL(this).Handle;
             apis["/lorvilio"] = new LorviLio(this).Handle;
+            apis["/zennovel"] = new ZennoVel(this).Handle;
+            apis["/mstranslator"] = new MSTranslator(this).Handle;
         }
 
         public void Start()

@@ -28,6 +28,8 @@ namespace BackEnd.Tests
             Environment.SetEnvironmentVariable("GOOGLEAPICONNECTOR_URL", host.BaseUrl + "googleapi");
             Environment.SetEnvironmentVariable("GOOGLEMT_URL", host.BaseUrl + "googlemt");
             Environment.SetEnvironmentVariable("DEEPLCONNECTOR_URL", host.BaseUrl + "deepl");
+            Environment.SetEnvironmentVariable("ZENNOVEL_URL", host.BaseUrl + "zennovel");
+            Environment.SetEnvironmentVariable("MSTRANSLATORCONNECTOR_URL", host.BaseUrl + "mstranslator");
             return host;
         }
 
@@ -109,7 +111,9 @@ namespace BackEnd.Tests
                     return;
                 }
                 handled = top;
-                steps[next++](top);
+                // Run after the tick, so a message box the step opens is driven by later ticks.
+                Action<Form> step = steps[next++];
+                top.BeginInvoke(new Action(() => step(top)));
             };
             timer.Start();
             try
