@@ -16,6 +16,11 @@ namespace Host
             "Host.exe batch <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
             "Host.exe configure";
 
+        /// <summary>
+        /// Where connectors keep their settings under HKEY_CURRENT_USER.
+        /// </summary>
+        private const string RegistryRoot = "Software\\Contoso Labs\\Catalyst 2023";
+
         [STAThread]
         private static int Main(string[] args)
         {
@@ -48,6 +53,7 @@ namespace Host
             ReferenceConnectorTransactionStorage storage = new ReferenceConnectorTransactionStorage();
             storage.TransactType = ReferenceConnectorType.GenericTm;
             storage.ConnectorClassName = args[1];
+            storage.RegistryRoot = RegistryRoot;
             if (args[0] == "new")
             {
                 storage.ConnectionString = "";

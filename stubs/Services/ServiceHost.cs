@@ -34,6 +34,7 @@ namespace Services
             apis["/lorvilio"] = new LorviLio(this).Handle;
             apis["/zennovel"] = new ZennoVel(this).Handle;
             apis["/mstranslator"] = new MSTranslator(this).Handle;
+            apis["/promt"] = new Promt(this).Handle;
         }
 
         public void Start()

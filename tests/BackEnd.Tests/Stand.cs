@@ -17,6 +17,12 @@ namespace BackEnd.Tests
     {
         public const string Key = "TEST-KEY";
 
+        public const string User = "alice";
+
+        public const string Password = "secret";
+
+        public const string RegistryRoot = "Software\\BackEnd.Tests";
+
         public static readonly ServiceHost Services = Start();
 
         private static ServiceHost Start()
@@ -24,6 +30,7 @@ namespace BackEnd.Tests
             Deployment.Use();
             ServiceHost host = new ServiceHost(FreePort());
             host.Keys.Add(Key);
+            host.Users.Add(User + ":" + Password);
             host.Start();
             Environment.SetEnvironmentVariable("GOOGLEAPICONNECTOR_URL", host.BaseUrl + "googleapi");
             Environment.SetEnvironmentVariable("GOOGLEMT_URL", host.BaseUrl + "googlemt");
@@ -68,6 +75,7 @@ namespace BackEnd.Tests
             storage.ConnectionString = connectionString;
             storage.SourceLanguage = source;
             storage.TargetLanguage = target;
+            storage.RegistryRoot = RegistryRoot;
             return storage;
         }
 

@@ -16,7 +16,7 @@ namespace PromtConnector
     /// <summary>
     /// Summary description for PromtConnector.
     /// </summary>
-    [ConnectorIdentifier("PROMT Connector"), ReferenceConnectorAttribute(ReferenceConnectorType.Machine)]
+    [ConnectorIdentifier("PROMT Connector"), ReferenceConnectorAttribute(ReferenceConnectorType.GenericMt)]
     public sealed class PromptConnector : IReferenceConnectorExtension, IReferenceConnectorBase
     {
         #region Private variables
@@ -435,8 +435,9 @@ namespace PromtConnector
                 MTSettings.ProMTServerUrl = proMtTtkUrl;
                 MTSettings.ProxyServer = proxyServer;
                 MTSettings.ProxySettings = hasProxy;
-                MTSettings.ProxyUsername = proxyUsername;
-                MTSettings.ProxyPassword = proxyPassword;
+                // Fields 4 and 5 are the server user and password, as written below.
+                MTSettings.ProMTUsername = proxyUsername;
+                MTSettings.ProMTPassword = proxyPassword;
                 MTSettings.PortNumber = portNumber;
             }
             
@@ -783,7 +784,6 @@ namespace PromtConnector
 
         void IReferenceConnectorBase.Configure()
         {
-            throw new NotImplementedException();
         }
 
         #endregion
