@@ -9,7 +9,7 @@ namespace FenmeTro
     /// <summary>
     /// This class handles all calls to this connector library
     /// </summary>
-    [ReferenceConnectorAttribute ( ReferenceConnectorType.TRANSLATIONMEMORY ), ConnectorIdentifier ( "TalbeRio TM Server v5" )]
+    [ReferenceConnectorAttribute ( ReferenceConnectorType.GenericTm ), ConnectorIdentifier ( "TalbeRio TM Server v5" )]
     public class FenmeTro : IReferenceConnectorExtension2
     {
         #region IReferenceConnectorExtension Members
@@ -159,7 +159,7 @@ namespace FenmeTro
                     // semicolon-separated fields. A string without the prefix is parsed as it
                     // stands and keeps its TransactType.
                     transStorage.ConnectionString = transStorage.ConnectionString.Substring ( connectionPrefix.Length, transStorage.ConnectionString.Length - connectionPrefix.Length );
-                    transStorage.TransactType = ReferenceConnectorType.TRANSLATIONMEMORY;
+                    transStorage.TransactType = ReferenceConnectorType.GenericTm;
                 }//if
             }
             catch ( ArgumentOutOfRangeException exc )
@@ -386,7 +386,7 @@ namespace FenmeTro
                 }//catch
 
                 transStorage.ConnectionString = sb.ToString ();
-                transStorage.TransactType = ReferenceConnectorType.TRANSLATIONMEMORY;
+                transStorage.TransactType = ReferenceConnectorType.GenericTm;
             }//try
             catch ( Exception exc )
             {

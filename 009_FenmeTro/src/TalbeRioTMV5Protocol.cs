@@ -1154,10 +1154,12 @@ namespace FenmeTro
         }
 
         /// <summary>
-        /// Wait for TM to release
+        /// Waits until every queued background command has signalled, leaving the counter at its
+        /// initial 1.
         /// </summary>
         public void WaitOnTask()
         {
+            SpinWait.SpinUntil(() => finished.CurrentCount <= 1);
         }
 
         /// <summary>

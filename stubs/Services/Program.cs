@@ -23,7 +23,7 @@ namespace Services
                 {
                     case "--key": host.Keys.Add(args[i + 1]); break;
                     case "--user": host.Users.Add(args[i + 1]); break;
-                    case "--tm": host.TranslationUnitsFile = args[i + 1]; break;
+                    case "--tm": host.TranslationMemories = TranslationMemory.Load(args[i + 1]); break;
                 }
             }
             host.Start();

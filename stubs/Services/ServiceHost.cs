@@ -19,8 +19,11 @@ namespace Services
         /// <summary>The users it accepts, as NAME:PASSWORD.</summary>
         public HashSet<string> Users { get; } = new HashSet<string>();
 
-        /// <summary>The tab-separated translation units the TM servers start with.</summary>
-        public string TranslationUnitsFile { get; set; }
+        /// <summary>The translation memories of the TM servers (see TranslationMemory.Load).</summary>
+        public Dictionary<string, TranslationMemory> TranslationMemories { get; set; } = TranslationMemory.Load(null);
+
+        /// <summary>How long a TM server's security ticket stays valid.</summary>
+        public TimeSpan TicketLifetime { get; set; } = TimeSpan.FromMinutes(30);
 
         public string BaseUrl { get; }
 
@@ -35,6 +38,7 @@ namespace Services
             apis["/zennovel"] = new ZennoVel(this).Handle;
             apis["/mstranslator"] = new MSTranslator(this).Handle;
             apis["/promt"] = new Promt(this).Handle;
+            apis["/talberio"] = new TalbeRio(this).Handle;
         }
 
         public void Start()

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -31,6 +32,7 @@ namespace BackEnd.Tests
             ServiceHost host = new ServiceHost(FreePort());
             host.Keys.Add(Key);
             host.Users.Add(User + ":" + Password);
+            host.TranslationMemories = TranslationMemory.Load(Path.Combine(Deployment.RepoRoot, "stubs", "Services", "units.tsv"));
             host.Start();
             Environment.SetEnvironmentVariable("GOOGLEAPICONNECTOR_URL", host.BaseUrl + "googleapi");
             Environment.SetEnvironmentVariable("GOOGLEMT_URL", host.BaseUrl + "googlemt");
