@@ -14,7 +14,7 @@ using Interop.WFRelayWrap;
 
 namespace WordFastConnector
 {
-    [ReferenceConnectorAttribute(ReferenceConnectorType.ReferenceConnectorExtension), ConnectorIdentifierAttribute("WordfastServer")]
+    [ReferenceConnectorAttribute(ReferenceConnectorType.GenericTm), ConnectorIdentifier("WordfastServer")]
     public class WordFastServer : IReferenceConnectorExtension, IReferenceConnectorBase
     {
         /// <summary>
@@ -24,7 +24,7 @@ namespace WordFastConnector
         [DllImport("WfRelay.dll", ExactSpelling=true)]
         static internal extern WFCommand WaitStatus(int cmdNum, int maxTime);
         [DllImport("WfRelay.dll", ExactSpelling=true)]
-        static internal extern void PostCommand(int cmdNum, object cmdText);
+        static internal extern void PostCommand(int cmdNum, [MarshalAs(UnmanagedType.Struct)] object cmdText);
         /// <summary>
         /// Reads the server's reply to the last posted command through the COM wrapper; any failure
         /// gives an empty string, which callers then split as an empty reply.

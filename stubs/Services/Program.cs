@@ -7,16 +7,17 @@ namespace Services
     internal static class Program
     {
         /// <summary>
-        /// Services.exe &lt;port&gt; [--key KEY]... [--user NAME:PASSWORD]... [--tm FILE.tsv]
+        /// Services.exe &lt;port&gt; [--key KEY]... [--user NAME:PASSWORD]... [--tm FILE.tsv] [--wordfast-port PORT]
         /// </summary>
         private static int Main(string[] args)
         {
             if (args.Length == 0 || !int.TryParse(args[0], out int port))
             {
-                Console.Error.WriteLine("Services.exe <port> [--key KEY]... [--user NAME:PASSWORD]... [--tm FILE.tsv]");
+                Console.Error.WriteLine("Services.exe <port> [--key KEY]... [--user NAME:PASSWORD]... [--tm FILE.tsv] [--wordfast-port PORT]");
                 return 1;
             }
-            ServiceHost host = new ServiceHost(port);
+            int wordFastPort = Array.IndexOf(args, "--wordfast-port") is int at && at > 0 && at + 1 < args.Length ? int.Parse(args[at + 1]) : 0;
+            ServiceHost host = new ServiceHost(port, wordFastPort);
             for (int i = 1; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -27,7 +28,7 @@ namespace Services
                 }
             }
             host.Start();
-            Console.WriteLine("Services listening on " + host.BaseUrl);
+            Console.WriteLine("Services listening on " + host.BaseUrl + ", Wordfast server on 127.0.0.1:" + host.WordFastPort);
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

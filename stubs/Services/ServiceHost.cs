@@ -27,8 +27,14 @@ namespace Services
 
         public string BaseUrl { get; }
 
-        public ServiceHost(int port)
+        /// <summary>The Wordfast server's TCP port, on 127.0.0.1.</summary>
+        public int WordFastPort => wordFast.Port;
+
+        private readonly WordFast wordFast;
+
+        public ServiceHost(int port, int wordFastPort = 0)
         {
+            wordFast = new WordFast(this, wordFastPort);
             BaseUrl = "http://127.0.0.1:" + port + "/";
             listener.Prefixes.Add(BaseUrl);
             apis["/googleapi"] = new GoogleApi(this).Handle;
@@ -44,12 +50,14 @@ namespace Services
         public void Start()
         {
             listener.Start();
+            wordFast.Start();
             new Thread(Listen) { IsBackground = true }.Start();
         }
 
         public void Dispose()
         {
             listener.Close();
+            wordFast.Stop();
         }
 
         private void Listen()
