@@ -12,7 +12,7 @@ namespace CylaDor
 	/// </summary>
 
 
-	[InternalEventAPIAttribute(InternalEventType.IO)]
+	[InternalEventAPIAttribute(InternalEventType.FileIO)]
 
 	public class FileIOPlugin:IFileIO
 	{

@@ -18,7 +18,7 @@ namespace CatAndroidRenderer
 	/// Registers this class with the host as a renderer plugin through the InternalEventAPI
 	/// attribute.
 	/// </summary>
-	[InternalEventAPIAttribute(InternalEventType.Renderer)]
+	[InternalEventAPIAttribute(InternalEventType.Render)]
 	
 	public class CatAndroidRenderer : IRenderer, IBase
 	{
@@ -194,6 +194,8 @@ namespace CatAndroidRenderer
 				
 				if (!silent)
 				{
+					// Closing the window after a render disposes it, so each render shows a new one.
+					info = new Info();
 					info.Show();
 				}
 				

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using InternalEventAPIExtension;
 using ReferenceConnector;
 
 namespace Host
@@ -14,7 +16,9 @@ namespace Host
             "Host.exe new <Class>\n" +
             "Host.exe translate <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
             "Host.exe batch <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
-            "Host.exe configure";
+            "Host.exe configure\n" +
+            "Host.exe insert <file.po> | extract <file.pohtml|file.po>\n" +
+            "Host.exe render <layout.xml> [<resource folder>] | setup";
 
         /// <summary>
         /// Where connectors keep their settings under HKEY_CURRENT_USER.
@@ -33,6 +37,11 @@ namespace Host
                 case "configure":
                     new ReferenceExtensionPrivate().Configure(ReferenceConnectorType.GenericTm);
                     return 0;
+                case "insert" when args.Length == 2:
+                case "extract" when args.Length == 2:
+                case "render" when args.Length >= 2:
+                case "setup":
+                    return InternalEvents(args);
                 default:
                     Console.Error.WriteLine(Usage);
                     return 1;
@@ -153,6 +162,53 @@ namespace Host
                     Console.WriteLine("Error " + i + ": " + error.ErrorMsg);
                 }
             }
+        }
+
+        /// <summary>
+        /// The internal-event jobs: InternalEvent as the host calls it, which refuses plug-ins not
+        /// signed with the vendor's key; then the plug-in class, called as InternalEvent.Process
+        /// calls it behind that check.
+        /// </summary>
+        private static int InternalEvents(string[] args)
+        {
+            bool fileIO = args[0] == "insert" || args[0] == "extract";
+            InternalEventType type = fileIO ? InternalEventType.FileIO : InternalEventType.Render;
+            Console.WriteLine("InternalEvent.Initialize(" + type + "): " + new InternalEvent().Initialize(type));
+            string plugin = Path.Combine(InternalEventAPIExtension.PluginHelpers.GetPluginDirectory(), fileIO ? "CylaDor.dll" : "CatAndroidRenderer.dll");
+            IBase extension = (IBase)InternalEventAPIExtension.PluginHelpers.LoadPlugin(plugin).CreateInstance(fileIO ? "CylaDor.FileIOPlugin" : "CatAndroidRenderer.CatAndroidRenderer", true);
+            if (args[0] == "setup")
+            {
+                extension.OnConfigure();
+                return 0;
+            }
+            InternalEventAPITransactionStorage storage = new InternalEventAPITransactionStorage();
+            storage.TransactType = type;
+            // The renderer splits paths on backslashes, as the host gives them.
+            storage.FileName = fileIO ? Path.GetFullPath(args[1]) : Path.GetFullPath(args[1]).Replace('/', '\\');
+            switch (args[0])
+            {
+                case "insert":
+                    storage.TransactSubType = (int)FileIOSubtaskType.OnInsert;
+                    ((IFileIO)extension).OnInsert(ref storage);
+                    break;
+                case "extract":
+                    storage.TransactSubType = (int)FileIOSubtaskType.OnExtract;
+                    ((IFileIO)extension).OnExtract(ref storage);
+                    break;
+                default:
+                    storage.TransactSubType = (int)RenderSubtaskType.GetRender;
+                    storage.SourceText = args.Length > 2 ? Path.GetFullPath(args[2]).Replace('/', '\\') : "";
+                    storage.HasFeedback = true;
+                    ((IRenderer)extension).GetRendering(ref storage);
+                    Console.WriteLine("FileName: " + storage.FileName);
+                    break;
+            }
+            Console.WriteLine("NewFileName: " + storage.NewFileName);
+            foreach (string feedback in storage.HasFeedback && fileIO ? storage.FeedbackArray : new string[0])
+            {
+                Console.WriteLine("Feedback: " + feedback);
+            }
+            return 0;
         }
 
         private static void Call(ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, ReferenceConnectorSubTaskType subType)
