@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using CatUtilLib;
+using GlossaryExtension;
 using InternalEventAPIExtension;
 using ReferenceConnector;
 
@@ -18,7 +21,9 @@ namespace Host
             "Host.exe batch <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
             "Host.exe configure\n" +
             "Host.exe insert <file.po> | extract <file.pohtml|file.po>\n" +
-            "Host.exe render <layout.xml> [<resource folder>] | setup";
+            "Host.exe render <layout.xml> [<resource folder>] | setup\n" +
+            "Host.exe glossary <Class> <glossary.tsv> <text>\n" +
+            "Host.exe tbx <file.tbx> | album <image>... | tminfo (<file> <src> <tgt>)... | glossedit (<src> <tgt>)...";
 
         /// <summary>
         /// Where connectors keep their settings under HKEY_CURRENT_USER.
@@ -42,6 +47,13 @@ namespace Host
                 case "render" when args.Length >= 2:
                 case "setup":
                     return InternalEvents(args);
+                case "glossary" when args.Length == 4:
+                    return Glossary(args);
+                case "tbx" when args.Length == 2:
+                case "album" when args.Length >= 2:
+                case "tminfo" when args.Length >= 4 && args.Length % 3 == 1:
+                case "glossedit" when args.Length >= 3 && args.Length % 2 == 1:
+                    return Library(args);
                 default:
                     Console.Error.WriteLine(Usage);
                     return 1;
@@ -209,6 +221,115 @@ namespace Host
                 Console.WriteLine("Feedback: " + feedback);
             }
             return 0;
+        }
+
+        /// <summary>
+        /// A glossary lookup through GlossaryPrivate: the four subtypes, then Configure.
+        /// </summary>
+        private static int Glossary(string[] args)
+        {
+            GlossaryPrivate glossary = new GlossaryPrivate();
+            if (!glossary.Initialize(GlossaryExtensionType.GenericGlossary, args[1]))
+            {
+                Console.WriteLine("No glossary connector was found for " + args[1]);
+                return 2;
+            }
+            GenericGlossaryTransactionStorage storage = new GenericGlossaryTransactionStorage();
+            storage.TransactType = GlossaryExtensionType.GenericGlossary;
+            storage.ConnectorClassName = args[1];
+            storage.ConnectionString = Path.GetFullPath(args[2]);
+            storage.SearchString = args[3];
+            foreach (GenericGlossarySubTaskType subType in new[] { GenericGlossarySubTaskType.CreateNewGlossaryConnection, GenericGlossarySubTaskType.CreateGlossaryConnection, GenericGlossarySubTaskType.GetGlossaryHitsCount })
+            {
+                storage.TransactSubType = (int)subType;
+                glossary.Process(ref storage);
+                Console.WriteLine(subType + ": handled " + storage.OperationHandled + ", connected " + storage.Connected);
+            }
+            int count = storage.TranslationCount;
+            Console.WriteLine("Hits: " + count);
+            for (int i = 0; i < count; i++)
+            {
+                storage.TransactSubType = (int)GenericGlossarySubTaskType.GetGlossaryHit;
+                storage.TranslationNumber = i;
+                glossary.Process(ref storage);
+                Console.WriteLine("Hit " + (i + 1) + ": " + storage.SourceText + " => " + storage.TargetText);
+            }
+            glossary.Configure(GlossaryExtensionType.GenericGlossary);
+            return 0;
+        }
+
+        /// <summary>
+        /// The library 005 as the host calls it: a TBX file, the thumbnail album, the TM info
+        /// dialog and the glossary-edit dialog.
+        /// </summary>
+        private static int Library(string[] args)
+        {
+            switch (args[0])
+            {
+                case "tbx":
+                    TbxLoader tbx = new TbxLoader();
+                    Console.WriteLine("Loaded: " + tbx.Load(args[1]));
+                    string[] languages = null;
+                    tbx.GetTbxLanguages(ref languages);
+                    Console.WriteLine("Languages: " + string.Join("\t", languages));
+                    int rows = 0;
+                    tbx.GetPairsCount(ref rows);
+                    for (int i = 0; i < rows; i++)
+                    {
+                        string[] terms = null;
+                        tbx.GetTbxTerms(i, ref terms);
+                        Console.WriteLine("Row " + i + ": " + string.Join("\t", terms));
+                    }
+                    return 0;
+                case "album":
+                    using (ThumbnailsInterface album = new ThumbnailsInterface())
+                    {
+                        IntPtr handle = IntPtr.Zero;
+                        album.CreateForm(ref handle);
+                        album.PreCacheImages();
+                        for (int i = 1; i < args.Length; i++)
+                        {
+                            album.CacheImage(File.ReadAllBytes(args[i]), (ulong)i, 0, Path.GetFileName(args[i]), "Bitmap", "album", i);
+                        }
+                        album.PostCacheImages();
+                        Form window = (Form)Control.FromHandle(handle);
+                        window.Show();
+                        int location = 0, segment = 0;
+                        string text = "";
+                        // The host polls for the user's click while the window is open.
+                        while (window.Visible && !album.ImageClickedByUser(ref location, ref segment, ref text))
+                        {
+                            Application.DoEvents();
+                            System.Threading.Thread.Sleep(20);
+                        }
+                        Console.WriteLine("Clicked: " + text + " (location " + location + ", first segment " + segment + ")");
+                        album.CloseForm();
+                    }
+                    return 0;
+                case "tminfo":
+                    TmInfo info = new TmInfo();
+                    for (int i = 1; i + 2 < args.Length; i += 3)
+                    {
+                        info.AddTmLanguagePair(new TmLanguagePairShared { _File = args[i], _Source = args[i + 1], _Target = args[i + 2] });
+                    }
+                    Console.WriteLine("OK: " + info.ShowDialog() + ", help asked: " + info.UserAskedForHelp());
+                    return 0;
+                default:
+                    SuppGlossEdit edit = new SuppGlossEdit();
+                    for (int i = 1; i + 1 < args.Length; i += 2)
+                    {
+                        edit.AddGlosssWordPair(new GlossWordPairShared { _Source = args[i], _Target = args[i + 1] });
+                    }
+                    bool cancelled = false;
+                    edit.ShowDialog(ref cancelled);
+                    Console.WriteLine("Cancelled: " + cancelled);
+                    GlossWordPairShared pair = new GlossWordPairShared();
+                    for (bool more = edit.GetFirstEditResult(ref pair); more; more = edit.GetEditResult(ref pair))
+                    {
+                        Console.WriteLine(pair._Source + " => " + pair._Target);
+                    }
+                    return 0;
+            }
         }
 
         private static void Call(ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, ReferenceConnectorSubTaskType subType)

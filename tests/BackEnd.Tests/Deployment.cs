@@ -8,13 +8,18 @@ namespace BackEnd.Tests
 {
     /// <summary>
     /// Where the build deployed the plug-ins: the PUBLIC folder that the Shell32 stand-in answers
-    /// with. Tests that change PUBLIC put it back with Use().
+    /// with, set from the start. Tests that change PUBLIC put it back with Use().
     /// </summary>
     internal static class Deployment
     {
         public static readonly string RepoRoot = FindRoot();
 
         public static readonly string Public = Path.Combine(RepoRoot, "bin", "PUBLIC");
+
+        static Deployment()
+        {
+            Use();
+        }
 
         private static string FindRoot()
         {

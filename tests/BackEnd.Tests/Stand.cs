@@ -28,7 +28,6 @@ namespace BackEnd.Tests
 
         private static ServiceHost Start()
         {
-            Deployment.Use();
             ServiceHost host = new ServiceHost(FreePort());
             host.Keys.Add(Key);
             host.Users.Add(User + ":" + Password);
