@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using CatUtilLib;
 using GlossaryExtension;
 using InternalEventAPIExtension;
+using OfficeSpellchecker;
 using ReferenceConnector;
 
 namespace Host
@@ -23,7 +24,8 @@ namespace Host
             "Host.exe insert <file.po> | extract <file.pohtml|file.po>\n" +
             "Host.exe render <layout.xml> [<resource folder>] | setup\n" +
             "Host.exe glossary <Class> <glossary.tsv> <text>\n" +
-            "Host.exe tbx <file.tbx> | album <image>... | tminfo (<file> <src> <tgt>)... | glossedit (<src> <tgt>)...";
+            "Host.exe tbx <file.tbx> | album <image>... | tminfo (<file> <src> <tgt>)... | glossedit (<src> <tgt>)...\n" +
+            "Host.exe spell <language id> <word>...";
 
         /// <summary>
         /// Where connectors keep their settings under HKEY_CURRENT_USER.
@@ -54,6 +56,8 @@ namespace Host
                 case "tminfo" when args.Length >= 4 && args.Length % 3 == 1:
                 case "glossedit" when args.Length >= 3 && args.Length % 2 == 1:
                     return Library(args);
+                case "spell" when args.Length >= 3:
+                    return Spell(args);
                 default:
                     Console.Error.WriteLine(Usage);
                     return 1;
@@ -330,6 +334,28 @@ namespace Host
                     }
                     return 0;
             }
+        }
+
+        /// <summary>
+        /// Spelling through Word, as the host drives OfficeSpellcheckerImpl.
+        /// </summary>
+        private static int Spell(string[] args)
+        {
+            OfficeSpellcheckerImpl speller = new OfficeSpellcheckerImpl();
+            Console.WriteLine("Init: " + speller.InitWordSpellCheck());
+            string[] dictionaries = new string[20];
+            int count = speller.GetDictionaryList(ref dictionaries);
+            Console.WriteLine("Dictionaries: " + string.Join(", ", dictionaries.Take(count)));
+            Console.WriteLine("HasDictionaryID(" + args[1] + "): " + speller.HasDictionaryID(args[1]));
+            foreach (string word in args.Skip(2))
+            {
+                string[] suggestions = new string[10];
+                bool correct = speller.CheckSpelling(word, args[1], false);
+                int found = correct ? 0 : speller.GetSpellSuggestions(word, args[1], ref suggestions);
+                Console.WriteLine(word + ": " + (correct ? "correct" : "misspelled; suggestions: " + string.Join(", ", suggestions.Take(Math.Min(found, suggestions.Length)))));
+            }
+            Console.WriteLine("Quit: " + speller.QuitWordSpellCheck());
+            return 0;
         }
 
         private static void Call(ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, ReferenceConnectorSubTaskType subType)
