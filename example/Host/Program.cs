@@ -7,6 +7,7 @@ using GlossaryExtension;
 using InternalEventAPIExtension;
 using OfficeSpellchecker;
 using ReferenceConnector;
+using WebView2Control;
 
 namespace Host
 {
@@ -25,7 +26,8 @@ namespace Host
             "Host.exe render <layout.xml> [<resource folder>] | setup\n" +
             "Host.exe glossary <Class> <glossary.tsv> <text>\n" +
             "Host.exe tbx <file.tbx> | album <image>... | tminfo (<file> <src> <tgt>)... | glossedit (<src> <tgt>)...\n" +
-            "Host.exe spell <language id> <word>...";
+            "Host.exe spell <language id> <word>...\n" +
+            "Host.exe web <title> <message id> <url> [close]";
 
         /// <summary>
         /// Where connectors keep their settings under HKEY_CURRENT_USER.
@@ -58,6 +60,8 @@ namespace Host
                     return Library(args);
                 case "spell" when args.Length >= 3:
                     return Spell(args);
+                case "web" when args.Length >= 4:
+                    return Web(args);
                 default:
                     Console.Error.WriteLine(Usage);
                     return 1;
@@ -355,6 +359,41 @@ namespace Host
                 Console.WriteLine(word + ": " + (correct ? "correct" : "misspelled; suggestions: " + string.Join(", ", suggestions.Take(Math.Min(found, suggestions.Length)))));
             }
             Console.WriteLine("Quit: " + speller.QuitWordSpellCheck());
+            return 0;
+        }
+
+        /// <summary>
+        /// The User32 stand-in's record of the messages PostMessage was given.
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("User32.dll")]
+        private static extern int LastPostedMessage();
+
+        /// <summary>
+        /// A web page in the window 021 shows over a host window; closed by the user, or with
+        /// "close" by the host through CloseWebView after three seconds.
+        /// </summary>
+        private static int Web(string[] args)
+        {
+            WebView2Interface web = new WebView2Interface();
+            web.SetTitle(args[1]);
+            web.SetUserClosedMsgID(int.Parse(args[2]));
+            using (Form parent = new Form())
+            {
+                web.Navigate(args[3], parent.Handle);
+                Form window = Application.OpenForms.OfType<WebViewForm>().Last();
+                Console.WriteLine("Shown: " + window.Text);
+                DateTime closeAt = DateTime.Now.AddSeconds(3);
+                while (window.Visible)
+                {
+                    if (args.Length > 4 && DateTime.Now > closeAt)
+                    {
+                        web.CloseWebView();
+                    }
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            }
+            Console.WriteLine("Closed; last message posted to the host: " + LastPostedMessage());
             return 0;
         }
 
