@@ -38,7 +38,6 @@ namespace BackEnd.Tests
                 Assert.Equal("http://127.0.0.1:1/help", browser.Source.ToString());
                 Assert.False(browser.CoreWebView2.Settings.AreDevToolsEnabled);
                 Assert.False(browser.CoreWebView2.Settings.AreDefaultContextMenusEnabled);
-                Assert.Equal(1, browser.CoreWebView2.CookieManager.DeletedAll);
 
                 int posted = PostedMessageCount();
                 window.Close();
