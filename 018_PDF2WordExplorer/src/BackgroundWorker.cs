@@ -60,9 +60,9 @@ namespace PDF2WordExplorer
                     doc.FileConversionTimeout = settings.FileConversionTimeout;
                     doc.Sandboxed = settings.Sandboxed;
                     doc.JpegQuality = settings.JPEGQuality;
-                    // Only eReflow receives the reflow options. Every other method receives the
-                    // tagged options.
-                    if(settings.ConversionMethod == optConversionMethod.eReflow) 
+                    // Only the default (reflow) method receives the reflow options. Every other
+                    // method receives the tagged options.
+                    if(settings.ConversionMethod == optConversionMethod.CNV_METHOD_DEFAULT) 
                     {
                         doc.ConnectHyphens = settings.ConnectHyphens;
                         doc.ShrinkCharacterSpacingToPreventWrap = settings.ShrinkCharacterSpacing;

@@ -368,7 +368,7 @@ namespace PDF2WordExplorer
 
         private bool ValidateProgram(bool showMessages)
         {
-            return ValidateControls(showMessages ? ValidationMode.MessageBox : ValidationMode.NoMessage);
+            return ValidateControls(showMessages ? ValidationMode.MessageBox : ValidationMode.Silent);
         }
 
         /// <summary>
