@@ -125,6 +125,8 @@ namespace PDF2WordExplorer
     public abstract class BraceGenerator : CodeGenerator
     {
         protected override string Terminator => ";";
+        protected override string DeclareText(string className, string obj) => className + " " + obj;
+        protected override string ConstructText(string className, string obj) => className + " " + obj + " = new " + className + "()";
         public override void Try() { Line("try"); Open("{"); }
         public override void CatchAll() { Close("}"); Line("catch"); Open("{"); }
         public override void Catch(string type, string name) { Close("}"); Line("catch(" + type + " " + Variable(name) + ")"); Open("{"); }
@@ -139,8 +141,6 @@ namespace PDF2WordExplorer
 
     public class CsharpGenerator : BraceGenerator
     {
-        protected override string DeclareText(string className, string obj) => className + " " + obj;
-        protected override string ConstructText(string className, string obj) => className + " " + obj + " = new " + className + "()";
         public override void WriteExceptionToConsole(string name) => Line("System.Console.WriteLine(" + name + ".Message);");
         public override void WriteExceptionToConsoleOrGui(string name) => Line("System.Windows.Forms.MessageBox.Show(" + name + ".Message);");
         public override void Rethrow(string name) => Line("throw;");
@@ -149,8 +149,6 @@ namespace PDF2WordExplorer
     /// <summary>Java: the SDK's properties are set through setters, its methods start in lower case.</summary>
     public class JavaGenerator : BraceGenerator
     {
-        protected override string DeclareText(string className, string obj) => className + " " + obj;
-        protected override string ConstructText(string className, string obj) => className + " " + obj + " = new " + className + "()";
         protected override string MethodName(string name) => char.ToLowerInvariant(name[0]) + name.Substring(1);
         public override void SetProperty(string obj, string name) => Begin(Member(obj, "set" + name), true);
         public override void WriteExceptionToConsole(string name) => Line("System.out.println(" + name + ".getMessage());");
