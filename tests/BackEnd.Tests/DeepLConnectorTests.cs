@@ -39,16 +39,8 @@ namespace BackEnd.Tests
             ReferenceConnectorTransactionStorage storage = Stand.Storage("GenericMT:DeepL://DEEPL-SHORT-LIVED;;;False", "English (United States)", "French (France)");
             extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateConnectionContext);
             Assert.True(storage.Connected);
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.ResetTranslationList);
             string[] texts = { "One ^^^^", "Two" };
-            for (int i = 0; i < texts.Length; i++)
-            {
-                storage.SourceSegmentNumber = i;
-                storage.SearchString = texts[i];
-                extension.Call(ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
-            }
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.WaitOnTask);
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.IsPluginBusy);
+            extension.Batch(ref storage, texts);
             Assert.False(storage.PluginIsBusy);
             for (int i = 0; i < texts.Length; i++)
             {

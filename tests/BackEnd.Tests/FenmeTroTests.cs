@@ -75,16 +75,8 @@ namespace BackEnd.Tests
             storage.MinThreads = 2;
             storage.MaxThreads = 32;
             extension.Call(ref storage, ReferenceConnectorSubTaskType.SetThreadPoolSize);
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.ResetTranslationList);
             string[] texts = { "Good morning", "Nothing like it" };
-            for (int i = 0; i < texts.Length; i++)
-            {
-                storage.SourceSegmentNumber = i;
-                storage.SearchString = texts[i];
-                extension.Call(ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
-            }
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.WaitOnTask);
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.IsPluginBusy);
+            extension.Batch(ref storage, texts);
             Assert.False(storage.PluginIsBusy);
             storage.SourceSegmentNumber = 0;
             extension.Call(ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);

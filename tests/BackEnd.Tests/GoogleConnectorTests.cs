@@ -42,15 +42,7 @@ namespace BackEnd.Tests
             storage.MinThreads = 2;
             storage.MaxThreads = 32;
             extension.Call(ref storage, ReferenceConnectorSubTaskType.SetThreadPoolSize);
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.ResetTranslationList);
-            for (int i = 0; i < texts.Length; i++)
-            {
-                storage.SourceSegmentNumber = i;
-                storage.SearchString = texts[i];
-                extension.Call(ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
-            }
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.WaitOnTask);
-            extension.Call(ref storage, ReferenceConnectorSubTaskType.IsPluginBusy);
+            extension.Batch(ref storage, texts);
             Assert.False(storage.PluginIsBusy);
             for (int i = 0; i < texts.Length; i++)
             {

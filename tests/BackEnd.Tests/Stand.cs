@@ -104,6 +104,23 @@ namespace BackEnd.Tests
         }
 
         /// <summary>
+        /// The host's batch pre-translation: the list reset, one build per segment numbered from
+        /// 0, the wait, then the busy status.
+        /// </summary>
+        public static void Batch(this ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, string[] texts)
+        {
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.ResetTranslationList);
+            for (int i = 0; i < texts.Length; i++)
+            {
+                storage.SourceSegmentNumber = i;
+                storage.SearchString = texts[i];
+                extension.Call(ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
+            }
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.WaitOnTask);
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.IsPluginBusy);
+        }
+
+        /// <summary>
         /// Runs a job that shows dialogs, driving each new dialog the way a user would: a WinForms
         /// timer finds it and hands it to the next step, which fills its fields and clicks.
         /// </summary>
