@@ -18,7 +18,7 @@ namespace Host
     internal static class Program
     {
         private const string Usage =
-            "Host.exe new <Class>\n" +
+            "Host.exe new [<Class> [<src> <tgt> [\"<connection string>\"]]]\n" +
             "Host.exe translate <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
             "Host.exe batch <Class> \"<connection string>\" <src> <tgt> <text>...\n" +
             "Host.exe configure\n" +
@@ -39,7 +39,7 @@ namespace Host
         {
             switch (args.FirstOrDefault())
             {
-                case "new" when args.Length == 2:
+                case "new" when args.Length <= 5 && args.Length != 3:
                 case "translate" when args.Length >= 6:
                 case "batch" when args.Length >= 6:
                     return Reference(args);
@@ -73,19 +73,26 @@ namespace Host
         /// </summary>
         private static int Reference(string[] args)
         {
+            // With no class named, 020 shows its picker (a null name, as the host passes).
+            string className = args.Length > 1 ? args[1] : null;
             ReferenceExtensionPrivate extension = new ReferenceExtensionPrivate();
-            if (!extension.Initialize(ReferenceConnectorType.GenericTm, args[1]))
+            if (!extension.Initialize(ReferenceConnectorType.GenericTm, className))
             {
-                Console.WriteLine("No reference connector was found for " + args[1]);
+                Console.WriteLine("No reference connector was found for " + (className ?? "the selection"));
                 return 2;
             }
             ReferenceConnectorTransactionStorage storage = new ReferenceConnectorTransactionStorage();
             storage.TransactType = ReferenceConnectorType.GenericTm;
-            storage.ConnectorClassName = args[1];
+            storage.ConnectorClassName = className;
             storage.RegistryRoot = RegistryRoot;
             if (args[0] == "new")
             {
-                storage.ConnectionString = "";
+                if (args.Length > 3)
+                {
+                    storage.SourceLanguage = args[2];
+                    storage.TargetLanguage = args[3];
+                }
+                storage.ConnectionString = args.Length > 4 ? args[4] : "";
                 Call(extension, ref storage, ReferenceConnectorSubTaskType.CreateNewConnection);
                 Console.WriteLine("Connected: " + storage.Connected);
                 Console.WriteLine("ConnectionString: " + storage.ConnectionString);
@@ -95,6 +102,9 @@ namespace Host
             storage.ConnectionString = args[2];
             storage.SourceLanguage = args[3];
             storage.TargetLanguage = args[4];
+            // The host pre-translates in batch mode: connectors then wait for their engine and
+            // report in ErrorMsg instead of a message box.
+            storage.BatchMode = args[0] == "batch";
             Call(extension, ref storage, ReferenceConnectorSubTaskType.CreateConnectionContext);
             Console.WriteLine("Connected: " + storage.Connected);
             PrintError(storage);
@@ -135,12 +145,15 @@ namespace Host
 
         /// <summary>
         /// The IReferenceConnectorExtension2 path: the segments are queued, waited on, then read
-        /// back from the connector's map with the errors it kept.
+        /// back from the connector's map with the errors it kept. Other connectors translate each
+        /// segment alone.
         /// </summary>
         private static void Batch(ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, string[] texts)
         {
-            storage.MinThreads = 2;
-            storage.MaxThreads = 8;
+            // Under Mono each queued request may hold one pool thread while it waits for
+            // another, so the pool is sized to the batch.
+            storage.MinThreads = Math.Max(2, texts.Length + 2);
+            storage.MaxThreads = Math.Max(8, texts.Length + 2);
             Call(extension, ref storage, ReferenceConnectorSubTaskType.SetThreadPoolSize);
             Call(extension, ref storage, ReferenceConnectorSubTaskType.ResetTranslationList);
             for (int i = 0; i < texts.Length; i++)
@@ -156,9 +169,18 @@ namespace Host
             for (int i = 0; i < texts.Length; i++)
             {
                 storage.SourceSegmentNumber = i;
+                storage.SearchString = texts[i];
+                storage.SourceText = texts[i];
                 storage.TargetText = "";
+                // A connector without the batch calls leaves the count as it is, and is asked for
+                // each segment alone.
+                storage.TranslationCount = -1;
                 Call(extension, ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);
-                if (storage.TranslationCount > 0)
+                if (storage.TranslationCount < 0)
+                {
+                    Call(extension, ref storage, ReferenceConnectorSubTaskType.GetSingleTranslation);
+                }
+                else if (storage.TranslationCount > 0)
                 {
                     Call(extension, ref storage, ReferenceConnectorSubTaskType.GetFuzzyTranslationFromMap);
                 }
@@ -171,7 +193,7 @@ namespace Host
             {
                 return;
             }
-            for (int i = 0; i < texts.Length; i++)
+            for (int i = 0; i < storage.ErrorCount; i++)
             {
                 ReferenceConnectorTransactionStorage error = storage;
                 error.SourceSegmentNumber = i;
@@ -179,7 +201,7 @@ namespace Host
                 Call(extension, ref error, ReferenceConnectorSubTaskType.GetError);
                 if (!string.IsNullOrEmpty(error.ErrorMsg))
                 {
-                    Console.WriteLine("Error " + i + ": " + error.ErrorMsg);
+                    Console.WriteLine("Error in segment " + error.SourceSegmentNumber + ": " + error.ErrorMsg);
                 }
             }
         }
@@ -205,23 +227,32 @@ namespace Host
             storage.TransactType = type;
             // The renderer splits paths on backslashes, as the host gives them.
             storage.FileName = fileIO ? Path.GetFullPath(args[1]) : Path.GetFullPath(args[1]).Replace('/', '\\');
-            switch (args[0])
+            // InternalEvent.Process puts a try round the same call.
+            try
             {
-                case "insert":
-                    storage.TransactSubType = (int)FileIOSubtaskType.OnInsert;
-                    ((IFileIO)extension).OnInsert(ref storage);
-                    break;
-                case "extract":
-                    storage.TransactSubType = (int)FileIOSubtaskType.OnExtract;
-                    ((IFileIO)extension).OnExtract(ref storage);
-                    break;
-                default:
-                    storage.TransactSubType = (int)RenderSubtaskType.GetRender;
-                    storage.SourceText = args.Length > 2 ? Path.GetFullPath(args[2]).Replace('/', '\\') : "";
-                    storage.HasFeedback = true;
-                    ((IRenderer)extension).GetRendering(ref storage);
-                    Console.WriteLine("FileName: " + storage.FileName);
-                    break;
+                switch (args[0])
+                {
+                    case "insert":
+                        storage.TransactSubType = (int)FileIOSubtaskType.OnInsert;
+                        ((IFileIO)extension).OnInsert(ref storage);
+                        break;
+                    case "extract":
+                        storage.TransactSubType = (int)FileIOSubtaskType.OnExtract;
+                        ((IFileIO)extension).OnExtract(ref storage);
+                        break;
+                    default:
+                        storage.TransactSubType = (int)RenderSubtaskType.GetRender;
+                        storage.SourceText = args.Length > 2 ? Path.GetFullPath(args[2]).Replace('/', '\\') : "";
+                        storage.HasFeedback = true;
+                        ((IRenderer)extension).GetRendering(ref storage);
+                        Console.WriteLine("FileName: " + storage.FileName);
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Failed: " + e.Message);
+                return 3;
             }
             Console.WriteLine("NewFileName: " + storage.NewFileName);
             foreach (string feedback in storage.HasFeedback && fileIO ? storage.FeedbackArray : new string[0])
@@ -276,7 +307,12 @@ namespace Host
             {
                 case "tbx":
                     TbxLoader tbx = new TbxLoader();
-                    Console.WriteLine("Loaded: " + tbx.Load(args[1]));
+                    bool loaded = tbx.Load(args[1]);
+                    Console.WriteLine("Loaded: " + loaded);
+                    if (!loaded)
+                    {
+                        return 3;
+                    }
                     string[] languages = null;
                     tbx.GetTbxLanguages(ref languages);
                     Console.WriteLine("Languages: " + string.Join("\t", languages));
@@ -350,6 +386,10 @@ namespace Host
             string[] dictionaries = new string[20];
             int count = speller.GetDictionaryList(ref dictionaries);
             Console.WriteLine("Dictionaries: " + string.Join(", ", dictionaries.Take(count)));
+            if (count > 0)
+            {
+                Console.WriteLine("HasDictionary(" + dictionaries[0] + "): " + speller.HasDictionary(dictionaries[0]));
+            }
             Console.WriteLine("HasDictionaryID(" + args[1] + "): " + speller.HasDictionaryID(args[1]));
             foreach (string word in args.Skip(2))
             {
