@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Resources;
 
 namespace CatEditor
@@ -17,7 +18,8 @@ namespace CatEditor
 
         /// <summary>
         /// Writes each key with images[key] when the images hold it, else with its value converted
-        /// to its type, and its comment; the metadata strings follow as resx metadata.
+        /// to its type, and its comment; then each image no key names, under its own key; the
+        /// metadata strings follow as resx metadata.
         /// </summary>
         public static void GenerateResXFile(string resxPath, string[] keys, string[] values, string[] types, string[] metadatas, string[] comments,
             SortedList<string, byte[]> images, ref int failureCode, ref List<string> warnings, ref List<string> infoMsgs)
@@ -38,6 +40,18 @@ namespace CatEditor
                         warnings.Add(keys[i] + ": " + e.Message);
                     }
                 }
+                foreach (string key in ImageOnlyKeys(keys, images))
+                {
+                    try
+                    {
+                        writer.AddResource(key, EntryValue(key, null, null, images));
+                    }
+                    catch (Exception e)
+                    {
+                        failureCode = EntryFailed;
+                        warnings.Add(key + ": " + e.Message);
+                    }
+                }
                 for (int i = 0; i < metadatas.Length; i++)
                 {
                     writer.AddMetadata("Metadata" + (i + 1), metadatas[i]);
@@ -47,7 +61,7 @@ namespace CatEditor
         }
 
         /// <summary>
-        /// The same entries as a binary .resources file; false when one can't be written.
+        /// The same entries and images as a binary .resources file; false when one can't be written.
         /// </summary>
         public static bool WriteDotResourcesToDisk(string[] keys, string[] values, string[] types, SortedList<string, byte[]> images, ref int failureCode, string resourcesPath)
         {
@@ -59,6 +73,10 @@ namespace CatEditor
                     {
                         writer.AddResource(keys[i], EntryValue(keys[i], values[i], types[i], images));
                     }
+                    foreach (string key in ImageOnlyKeys(keys, images))
+                    {
+                        writer.AddResource(key, EntryValue(key, null, null, images));
+                    }
                 }
                 return true;
             }
@@ -67,6 +85,14 @@ namespace CatEditor
                 failureCode = EntryFailed;
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The images cached from imagedata entries alone: those no data key names.
+        /// </summary>
+        private static string[] ImageOnlyKeys(string[] keys, SortedList<string, byte[]> images)
+        {
+            return images.Keys.Except(keys).ToArray();
         }
 
         /// <summary>

@@ -75,7 +75,8 @@ namespace BackEnd.Tests
         private const string Description = "<?xml version=\"1.0\" encoding=\"utf-8\"?><resources>" +
             "<data><key>Greeting</key><value>Hello</value><type></type><comment>Shown at start</comment><metadata>Owner=UI</metadata></data>" +
             "<data><key>Margin</key><value>3, 4</value><type>System.Drawing.Point, System.Drawing</type><comment></comment><metadata></metadata></data>" +
-            "<data><key>icon.png</key><value></value><type></type><comment></comment><metadata></metadata></data></resources>";
+            "<data><key>icon.png</key><value></value><type></type><comment></comment><metadata></metadata></data>" +
+            "<imagedata><key>logo.png</key></imagedata></resources>";
 
         [Fact]
         public void DescriptionsBecomeResxAndResourcesFiles()
@@ -83,6 +84,7 @@ namespace BackEnd.Tests
             using (Bitmap icon = new Bitmap(16, 12))
             {
                 icon.Save(Path.Combine(work, "icon.png"), System.Drawing.Imaging.ImageFormat.Png);
+                icon.Save(Path.Combine(work, "logo.png"), System.Drawing.Imaging.ImageFormat.Png);
             }
             Assert.Equal(0, Run("NetResources.exe", Write("strings.xres", Description)));
             using (ResXResourceReader reader = new ResXResourceReader(Path.Combine(work, "strings.resx")) { UseResXDataNodes = true })
@@ -92,6 +94,7 @@ namespace BackEnd.Tests
                 Assert.Equal("Shown at start", nodes["Greeting"].Comment);
                 Assert.Equal(new Point(3, 4), nodes["Margin"].GetValue((System.ComponentModel.Design.ITypeResolutionService)null));
                 Assert.Equal(new Size(16, 12), ((Bitmap)nodes["icon.png"].GetValue((System.ComponentModel.Design.ITypeResolutionService)null)).Size);
+                Assert.IsType<Bitmap>(nodes["logo.png"].GetValue((System.ComponentModel.Design.ITypeResolutionService)null));
             }
             using (ResXResourceReader reader = new ResXResourceReader(Path.Combine(work, "strings.resx")))
             {
@@ -107,6 +110,7 @@ namespace BackEnd.Tests
                 Assert.Equal("Hello", entries["Greeting"]);
                 Assert.Equal(new Point(3, 4), entries["Margin"]);
                 Assert.IsType<Bitmap>(entries["icon.png"]);
+                Assert.IsType<Bitmap>(entries["logo.png"]);
             }
         }
 
