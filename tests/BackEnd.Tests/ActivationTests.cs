@@ -18,6 +18,9 @@ namespace BackEnd.Tests
 
         private static readonly string TrialFile = Path.Combine(Tool, "MachineID-Console.trial");
 
+        /// <summary>The tool the README's setup step registered, put back after each test.</summary>
+        private readonly object registered = Registry.GetValue(Key, "ProgramPath64", null);
+
         public ActivationTests()
         {
             Registry.SetValue(Key, "ProgramPath64", Tool);
@@ -28,6 +31,15 @@ namespace BackEnd.Tests
         {
             File.Delete(TrialFile);
             Environment.SetEnvironmentVariable("MACHINEID_CONSOLE_PROBE", null);
+            if (registered != null)
+            {
+                Registry.SetValue(Key, "ProgramPath64", registered);
+                return;
+            }
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Key.Substring(@"HKEY_LOCAL_MACHINE\".Length), true))
+            {
+                key.DeleteValue("ProgramPath64", false);
+            }
         }
 
         [Fact]

@@ -54,6 +54,18 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ConfigureLeavesTheConnectorLoaded()
+        {
+            Deployment.Use();
+            GlossaryPrivate glossary = new GlossaryPrivate();
+            glossary.Configure(GlossaryExtensionType.GenericGlossary);
+            GenericGlossaryTransactionStorage storage = new GenericGlossaryTransactionStorage();
+            storage.ConnectionString = Path.Combine(Deployment.RepoRoot, "stubs", "Glossary", "glossary.tsv");
+            storage = Call(glossary, storage, GenericGlossarySubTaskType.CreateNewGlossaryConnection);
+            Assert.True(storage.OperationHandled);
+        }
+
+        [Fact]
         public void TheUserPicksWhenTwoConnectorsAreDeployed()
         {
             string plugins = Path.Combine(otherPublic, "Fernwood Labs", "Catalyst 2023", "Plugin");

@@ -48,6 +48,17 @@ namespace BackEnd.Tests
             extension.Process(ref storage);
             Assert.False(storage.OperationHandled);
         }
+
+        [Fact]
+        public void ConfigureReachesTheOnlyDeployedConnector()
+        {
+            string plugins = Path.Combine(emptyPublic, "Contoso Labs", "Catalyst 2023", "Plugin");
+            Directory.CreateDirectory(plugins);
+            File.Copy(Path.Combine(Deployment.Public, "Contoso Labs", "Catalyst 2023", "Plugin", "LorviLio.dll"), Path.Combine(plugins, "LorviLio.dll"));
+            Deployment.Use(emptyPublic);
+            // LorviLio.Configure is not used, and says so.
+            Assert.Throws<NotSupportedException>(() => new ReferenceExtensionPrivate().Configure(ReferenceConnectorType.GenericTm));
+        }
     }
 }
 
