@@ -317,6 +317,7 @@ namespace LorviLio
               {
                 String MsgStr = _resmgr.GetString("invalidLanguages",
                                                    Thread.CurrentThread.CurrentCulture);
+                MsgStr = string.Format(MsgStr, m_ConnectionDetails.HostName + "/api/listlanguages");
 
                 String ObjectName = _resmgr.GetString("objectName",
                                                        Thread.CurrentThread.CurrentCulture);

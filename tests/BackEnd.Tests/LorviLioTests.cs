@@ -40,6 +40,7 @@ namespace BackEnd.Tests
             ReferenceConnectorTransactionStorage storage = extension.Translate(Connection(), "German (Germany)", "French (France)", "Hallo", batchMode: true);
             Assert.False(storage.Connected);
             Assert.StartsWith("The language pair is not supported", storage.ErrorMsg);
+            Assert.EndsWith(" " + Host + "/api/listlanguages", storage.ErrorMsg);
         }
     }
 }
