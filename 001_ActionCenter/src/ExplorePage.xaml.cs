@@ -83,7 +83,8 @@ namespace ActionCenter
             switch (name)
             {
                 case "Word": tabControl.SelectedIndex = 0; break;
-                case "Excel": tabControl.SelectedIndex = 1; break;
+                // Excel follows Word, so it moves up when the Word tab was removed.
+                case "Excel": tabControl.SelectedIndex = wordInstalled ? 1 : 0; break;
                 // HTML is always the last remaining tab, whatever was removed, so its index comes
                 // from the item count.
                 case "HTML": tabControl.SelectedIndex = tabControl.Items.Count - 1; break;

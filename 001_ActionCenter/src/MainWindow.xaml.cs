@@ -51,17 +51,18 @@ namespace ActionCenter
             InitializeComponent();
 
             // Each path is looked up in the order 64-bit value, plain value, fixed default. The
-            // String.Empty default makes an absent value fall through to the next source.
+            // String.Empty default makes an absent value fall through to the next source, and so does
+            // the null that comes back when the key itself is absent.
             string dllPath =
                 (string)Microsoft.Win32.Registry.GetValue(
                 "HKEY_LOCAL_MACHINE\\SOFTWARE\\TORMENEX Technologies\\easyConverter SDK 5",
                 "ProgramPath64", String.Empty);
-            if (dllPath.Length == 0)
+            if (String.IsNullOrEmpty(dllPath))
                 dllPath =
                     (string)Microsoft.Win32.Registry.GetValue(
                     "HKEY_LOCAL_MACHINE\\SOFTWARE\\TORMENEX Technologies\\easyConverter SDK 5",
                     "ProgramPath", String.Empty);
-            if (dllPath.Length == 0)
+            if (String.IsNullOrEmpty(dllPath))
                 dllPath = @"c:\Program Files\TORMENEX Technologies\easyConverter SDK 5\Common\";
 
             // Without the console tool, or with Aws, the window runs in oem mode. No activation
@@ -72,24 +73,24 @@ namespace ActionCenter
                 (string)Microsoft.Win32.Registry.GetValue(
                 "HKEY_LOCAL_MACHINE\\SOFTWARE\\TORMENEX Technologies\\easyConverter SDK 5",
                 "RtfPath64", String.Empty);
-            if (rtfPath.Length == 0)
+            if (String.IsNullOrEmpty(rtfPath))
                 rtfPath =
                     (string)Microsoft.Win32.Registry.GetValue(
                     "HKEY_LOCAL_MACHINE\\SOFTWARE\\TORMENEX Technologies\\easyConverter SDK 5",
                     "RtfPath", String.Empty);
-            if (rtfPath.Length == 0)
+            if (String.IsNullOrEmpty(rtfPath))
                 rtfPath = @"c:\Program Files\TORMENEX Technologies\easyConverter SDK 5\Rtf\";
 
             string htmlPath =
                 (string)Microsoft.Win32.Registry.GetValue(
                 "HKEY_LOCAL_MACHINE\\SOFTWARE\\TORMENEX Technologies\\easyConverter SDK 5",
                 "HtmlPath64", String.Empty);
-            if (htmlPath.Length == 0)
+            if (String.IsNullOrEmpty(htmlPath))
                 htmlPath =
                     (string)Microsoft.Win32.Registry.GetValue(
                     "HKEY_LOCAL_MACHINE\\SOFTWARE\\TORMENEX Technologies\\easyConverter SDK 5",
                     "HtmlPath", String.Empty);
-            if (htmlPath.Length == 0)
+            if (String.IsNullOrEmpty(htmlPath))
                 htmlPath = @"c:\Program Files\TORMENEX Technologies\easyConverter SDK 5\Html\";
 
             // Word and Excel are both detected through the same beconv.dll in the Rtf folder, so

@@ -80,7 +80,8 @@ namespace ActionCenter {
             get {
                 // Reads the shared Documents folder from the registry, so the sample paths follow
                 // whatever that value points to on this machine.
-                return Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders").GetValue("Common Documents") as string;
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders"))
+                    return key.GetValue("Common Documents") as string;
             }
         }
 
@@ -335,7 +336,7 @@ namespace ActionCenter {
                     // set summary label
                     string title = null;                    
                     foreach (string line in File.ReadAllLines(htmlfile)) {
-                        if (line.Contains("<title>")) {
+                        if (line.Contains("<title>") && line.Contains("</title>")) {
                             // Takes the text between the first '>' and the last '<' on the line
                             // that has the title tag, so "<title>Foo</title>" gives "Foo". The
                             // title is found only when its tags share one line.

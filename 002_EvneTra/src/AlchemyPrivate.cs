@@ -242,6 +242,8 @@ namespace EvneTra
             Type ActualType = null;
             Assembly plugin = GetCorrectPlugin(extType, out ActualType);
 
+            // A plugin created by an earlier call is dropped when none is found now.
+            _catExtensionBaseInterface = null;
             if (null != plugin)
             {
                 _catExtensionBaseInterface = CreateExtensionObject(plugin, ActualType);
@@ -286,7 +288,7 @@ namespace EvneTra
                             }
                         }
                     }
-                    catch (FileNotFoundException) { }
+                    catch (Exception) { }
                 }
             }
             catch (DirectoryNotFoundException) { }

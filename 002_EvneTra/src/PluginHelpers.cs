@@ -58,7 +58,10 @@ namespace EvneTra
                 return null; //error
 
             StringBuilder sb = new StringBuilder(500);
-            if (SHGetPathFromIDList(myStartMenu, sb) == 0)
+            int found = SHGetPathFromIDList(myStartMenu, sb);
+            // The shell allocated the item id list; it is freed whatever the lookup gave.
+            Marshal.FreeCoTaskMem(myStartMenu);
+            if (found == 0)
                 return null; //error
 
             return sb.ToString();

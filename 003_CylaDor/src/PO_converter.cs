@@ -53,9 +53,9 @@ namespace CylaDor
 			}
 			else //inline hardcoded standard
 			{
-				// The built-in "<script " entry keeps its trailing space, unlike the return table,
-				// so forward and reverse replacements are not exact mirrors.
-				replacedTags2.Add("<script \t<catalyst_script");
+				// The built-in "<script " entry keeps its trailing space in the replacement, so the
+				// return table's "<catalyst_script" gives back "<script " with its attributes.
+				replacedTags2.Add("<script \t<catalyst_script ");
 				replacedTags2.Add("[<\t[CAT&lt;");
 				replacedTags2.Add(">,]\t&gt;CAT,]");		
 			}
@@ -467,39 +467,40 @@ namespace CylaDor
 
 			Encoding returnValue;
 
-			// Every listed legacy charset maps to the system ANSI code page, not to its own
-			// encoding; anything unknown, including an empty header, reads as UTF-8.
+			// Each listed legacy charset maps to its own code page; those the framework has no
+			// encoding for fall back to the system ANSI code page. Anything unknown, including an
+			// empty header, reads as UTF-8.
 			switch ( charset.ToUpper() )
 			{
 				case "ASCII":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(20127);
 					break;
 				case "ISO-8859-1":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28591);
 					break;
 				case "ISO-8859-2":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28592);
 					break;
 				case "ISO-8859-3":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28593);
 					break;
 				case "ISO-8859-4":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28594);
 					break;
 				case "ISO-8859-5":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28595);
 					break;
 				case "ISO-8859-6":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28596);
 					break;
 				case "ISO-8859-7":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28597);
 					break;
 				case "ISO-8859-8":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28598);
 					break;
 				case "ISO-8859-9":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28599);
 					break;
 				case "ISO-8859-13":
 					returnValue = Encoding.Default;
@@ -508,91 +509,91 @@ namespace CylaDor
 					returnValue = Encoding.Default;
 					break;
 				case "ISO-8859-15":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(28605);
 					break;
 				case "KOI8-R":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(20866);
 					break;
 				case "KOI8-U":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(21866);
 					break;
 				case "KOI8-T":
 					returnValue = Encoding.Default;
 					break;
 				case "CP850":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(850);
 					break;
 				case "CP866":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(866);
 					break;
 				case "CP874":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(874);
 					break;
 				case "CP932":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(932);
 					break;
 				case "CP949":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(949);
 					break;
 				case "CP950":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(950);
 					break;
 				case "CP1250":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1250);
 					break;
 				case "CP1251":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1251);
 					break;
 				case "CP1252":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1252);
 					break;
 				case "CP1253":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1253);
 					break;
 				case "CP1254":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1254);
 					break;
 				case "CP1255":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1255);
 					break;
 				case "CP1256":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1256);
 					break;
 				case "CP1257":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(1257);
 					break;
 				case "GB2312":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(936);
 					break;
 				case "EUC-JP":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(51932);
 					break;
 				case "EUC-KR":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(51949);
 					break;
 				case "EUC-TW":
 					returnValue = Encoding.Default;
 					break;
 				case "BIG5":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(950);
 					break;
 				case "BIG5-HKSCS":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(950);
 					break;
 				case "GBK":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(936);
 					break;
 				case "GB18030":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(54936);
 					break;
 				case "SHIFT_JIS":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(932);
 					break;
 				case "JOHAB":
 					returnValue = Encoding.Default;
 					break;
 				case "TIS-620":
-					returnValue = Encoding.Default;
+					returnValue = Encoding.GetEncoding(874);
 					break;
 				case "VISCII":
 					returnValue = Encoding.Default;
@@ -906,8 +907,8 @@ namespace CylaDor
 
 					string[] Results = new string[2];
 
-					// isMid stays true only until the first entry that ends without a blank line;
-					// from then on the saved oldhdString is always used.
+					// isMid is false only for an entry that the next msgid ended without a blank
+					// line; its header was saved in oldhdString.
 					if( isMid )
 					{
 						Results = createStringBlocks(headerString, sourceStrings, targetStrings, comment_count, sourceCount, targetCount, hasComment, ref multiple);
@@ -926,8 +927,14 @@ namespace CylaDor
 					}
 
 
-					//reset the flags
-					headerString = currentLine;
+					//reset the flags; a msgid that ended the entry has already started the next
+					//header.
+					if( isMid )
+					{
+						headerString = currentLine;
+					}
+					isMid = true;
+					bGotBlank = false;
 					bEndBlock = false;
 					sourceStrings.Clear();
 					targetStrings.Clear();

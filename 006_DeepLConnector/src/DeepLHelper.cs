@@ -56,6 +56,10 @@ namespace DeepLConnector
 		{
 			m_ConnectionDetails=connectionDetails;
 		}
+		public ConnectionDetails GetConnectionDetails()
+		{
+			return m_ConnectionDetails;
+		}
 		public void SetDeepLAPIKey(ref string apiKey)
 		{
 			m_ConnectionDetails.ApiKey = apiKey;
@@ -201,9 +205,16 @@ namespace DeepLConnector
 					segment.translation = translations.translations[0];
 					resultsMutex.WaitOne();
 					// Keyed by source segment number. A second result for the same number throws,
-					// and that segment is then also recorded as an error.
-					searchResultsMap.Add(info.transStorage.SourceSegmentNumber, segment);
-					resultsMutex.ReleaseMutex();
+					// and that segment is then also recorded as an error; the mutex is released
+					// either way.
+					try
+					{
+						searchResultsMap.Add(info.transStorage.SourceSegmentNumber, segment);
+					}
+					finally
+					{
+						resultsMutex.ReleaseMutex();
+					}
 				}
 
 				finished.Signal();
@@ -285,6 +296,7 @@ namespace DeepLConnector
 			}
 			catch(Exception e)
 			{
+				response.Close();
 				throw e;
 			}
 		}

@@ -190,8 +190,9 @@ namespace DeepLConnector
         private void okButton_Click(object sender, EventArgs e)
         {
             string apiKey = txtDeepLAPI.Text.Trim();
-            // The helper is updated before testing so both checks use what was just entered. These
-            // values stay in the helper even when a check fails.
+            // The helper is updated before testing so both checks use what was just entered. A
+            // failed check puts the helper's earlier settings back, so Cancel leaves it as it was.
+            ConnectionDetails accepted = m_DeepLHelper.GetConnectionDetails();
             m_DeepLHelper.SetDeepLAPIKey(ref apiKey);
             m_DeepLHelper.UseProxy(proxyCB.Checked);
             m_DeepLHelper.SetProxy(prServerTB.Text.Trim(), portNumberTB.Text.Trim());
@@ -206,6 +207,8 @@ namespace DeepLConnector
                     string title = _resmgr.GetString("objectName", System.Threading.Thread.CurrentThread.CurrentCulture);
                     string message = _resmgr.GetString("invalidProxy", System.Threading.Thread.CurrentThread.CurrentCulture);
                     MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    m_DeepLHelper.SetConnectionDetails(ref accepted);
+                    m_DeepLHelper.SetProxy(accepted.ProxyServer, accepted.PortNumber);
                     return;
                 }
             }
@@ -214,6 +217,8 @@ namespace DeepLConnector
             {
                 string message = _resmgr.GetString("invalidAPIKey", System.Threading.Thread.CurrentThread.CurrentCulture);
                 MessageBox.Show(message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                m_DeepLHelper.SetConnectionDetails(ref accepted);
+                m_DeepLHelper.SetProxy(accepted.ProxyServer, accepted.PortNumber);
                 return;
             }
 

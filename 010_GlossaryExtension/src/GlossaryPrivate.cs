@@ -201,8 +201,7 @@ namespace GlossaryExtension
         internal static Assembly GetCorrectPlugin(GlossaryExtensionType extType, String ConnectorClassName, out Type customType)
         {
             // If the plugin folder is missing, GetPluginDirectory returns null, Directory.GetFiles
-            // throws and the outer catch makes the method return null. Any other exception during
-            // the scan also ends in null, even when candidates were already gathered.
+            // throws and the outer catch makes the method return null.
             customType = null;
             // get the correct plugin type and connector name combination
             try
@@ -227,9 +226,9 @@ namespace GlossaryExtension
                     // any of these can throw error - do not add to list if there is an error
                     try
                     {
-                        // A missing dependency shows up as FileNotFoundException. Only the rest of
-                        // this assembly is skipped, and candidates it already added stay in the
-                        // list.
+                        // A missing dependency or a type that cannot be loaded throws here. Only
+                        // the rest of this assembly is skipped, and candidates it already added
+                        // stay in the list.
                         foreach (Type tp in plugin.GetExportedTypes())
                         {
                             // true includes inherited attributes, and the attribute is declared
@@ -254,6 +253,12 @@ namespace GlossaryExtension
                                             // return the correct plugin if we have a match on the connector class name
                                             return plugin;
                                         }
+                                        // An assembly without a description or title is no
+                                        // candidate; the search goes on with the others.
+                                        if (null == assyDescAttr || null == assyTitleAttr)
+                                        {
+                                            continue;
+                                        }
                                         // we have a supported plugin and it can be used for Connection and Conversion
                                         GlossaryDetails plugindetail = new GlossaryDetails();
                                         // assign the values
@@ -261,10 +266,6 @@ namespace GlossaryExtension
                                         // get the connector image
                                         plugindetail.ConnectorImage = GetConnectorImage(tp.Namespace, plugin);
                                         plugindetail.ClassType = tp;
-                                        // A null description or title makes this throw
-                                        // NullReferenceException, which the inner catch does not
-                                        // take. The outer catch then ends the whole search with
-                                        // null.
                                         plugindetail.Description = assyDescAttr.Description;
                                         plugindetail.AssemblyTitle = assyTitleAttr.Title;
                                         // add to the list
@@ -274,7 +275,7 @@ namespace GlossaryExtension
                             }
                         }
                     }
-                    catch (FileNotFoundException)
+                    catch (Exception)
                     {
                     }
                 }
@@ -451,7 +452,10 @@ namespace GlossaryExtension
             // SHGetPathFromIDList writes at most a MAX_PATH path, which fits in 500 characters. A
             // zero return means there is no file-system path and yields null.
             StringBuilder path = new StringBuilder(500);
-            if (SHGetPathFromIDList(pidl, path) == 0)
+            int found = SHGetPathFromIDList(pidl, path);
+            // The shell allocated the item id list; it is freed whatever the lookup gave.
+            Marshal.FreeCoTaskMem(pidl);
+            if (found == 0)
             {
                 return null;
             }

@@ -83,6 +83,8 @@ namespace InternalEventAPIExtension
             // base interface..
             Type customType;
             Assembly pluginAssembly = GetCorrectPlugin(extType, out customType);
+            // A plugin created by an earlier call is dropped when none is found now.
+            _catExtensionBaseInterface = null;
             if (null != pluginAssembly)
             {
                 _catExtensionBaseInterface = CreateExtensionObject(pluginAssembly, customType);
@@ -159,7 +161,7 @@ namespace InternalEventAPIExtension
                             } // for(custom...
                         } //for(ExportedTypes)
                     } // try
-                    catch (FileNotFoundException)
+                    catch (Exception)
                     {
                     } //catch
 

@@ -62,7 +62,10 @@ namespace InternalEventAPIExtension
                 return null;
             }
             StringBuilder StringBuilder = new StringBuilder(500);
-            if (SHGetPathFromIDList(Special, StringBuilder) == 0)
+            int found = SHGetPathFromIDList(Special, StringBuilder);
+            // The shell allocated the item id list; it is freed whatever the lookup gave.
+            Marshal.FreeCoTaskMem(Special);
+            if (found == 0)
             {
                 return null;
             }

@@ -61,18 +61,17 @@ namespace PDF2WordExplorer
 
             // The 64-bit registry value is read first, then the 32-bit one, and then the default
             // install path. Registry.GetValue returns the given default when the value is missing,
-            // so these Length checks assume the values are strings. The same order applies to
-            // RtfPath below.
+            // and null when the key itself is missing. The same order applies to RtfPath below.
             string  programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BCL Technologies\easyConverter SDK 5", @"ProgramPath64", String.Empty);
-            if(programPath.Length==0)
+            if(String.IsNullOrEmpty(programPath))
                 programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BCL Technologies\easyConverter SDK 5", @"ProgramPath", String.Empty);
-            if(programPath.Length==0)
+            if(String.IsNullOrEmpty(programPath))
                 programPath = @"c:\Program Files\BCL Technologies\easyConverter SDK 5\Common\";
 
             programPathWord = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BCL Technologies\easyConverter SDK 5", @"RtfPath64", String.Empty);
-            if(programPathWord.Length==0)
+            if(String.IsNullOrEmpty(programPathWord))
                 programPathWord = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BCL Technologies\easyConverter SDK 5", @"RtfPath", String.Empty);
-            if(programPathWord.Length==0)
+            if(String.IsNullOrEmpty(programPathWord))
                 programPathWord = @"c:\Program Files\BCL Technologies\easyConverter SDK 5\Rtf\";
 
             // oem is true whenever this console tool is missing from the common folder.

@@ -82,7 +82,10 @@ public sealed class PluginHelpers
 		// path no longer than that buffer expects.
 		StringBuilder stringBuilder = new StringBuilder(500);
 		// Zero means the ID list could not be turned into a file-system path.
-		if (SHGetPathFromIDList(ppidl, stringBuilder) == 0)
+		int found = SHGetPathFromIDList(ppidl, stringBuilder);
+		// The shell allocated the item id list; it is freed whatever the lookup gave.
+		Marshal.FreeCoTaskMem(ppidl);
+		if (found == 0)
 		{
 			return null;
 		}
@@ -108,7 +111,9 @@ public sealed class PluginHelpers
 			// exception.
 			if (stream != null)
 			{
-				result = new Bitmap(stream);
+				// A copy, because a bitmap made from a stream needs the stream for its lifetime.
+				using Bitmap image = new Bitmap(stream);
+				result = new Bitmap(image);
 			}
 		}
 		catch (ArgumentNullException ex)

@@ -148,9 +148,9 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 	[STAThread]
 	public void Configure(ReferenceConnectorType extType)
 	{
-		string ConnectorNamespace = "";
-		// An empty namespace never equals a type name, so when several connectors fit, the user
-		// selection dialog is skipped and the empty string is used as the selection.
+		// No class name, so when several connectors fit, the user picks one in the selection
+		// dialog.
+		string ConnectorNamespace = null;
 		if (Initialize(extType, ConnectorNamespace) && _tmBaseInterface != null && extType != ReferenceConnectorType.None)
 		{
 			_tmBaseInterface.Configure();
@@ -171,10 +171,10 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 		Type customType = null;
 		// customType is only meaningful when a non-null assembly comes back.
 		Assembly assembly = GetCorrectPlugin(extType, ConnectorNamespace, out customType);
+		// If no plugin is found, a connector created by an earlier call is dropped.
+		_tmBaseInterface = null;
 		if (null != assembly)
 		{
-			// If no plugin is found, any connector created by an earlier call stays in place and
-			// Initialize can still return true.
 			_tmBaseInterface = CreateExtensionObject(assembly, customType);
 		}
 		if (_tmBaseInterface != null)
@@ -309,12 +309,15 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 								customType = type;
 								return assembly;
 							}
+							// An assembly without a description or title is no candidate.
+							if (assemblyDescriptionAttribute == null || assemblyTitleAttribute == null)
+							{
+								continue;
+							}
 							TmDetails item = default(TmDetails);
 							item.Plugin = assembly;
 							item.ConnectorImage = PluginHelpers.GetConnectorImage(type.Namespace, assembly);
 							item.ClassType = type;
-							// Throws NullReferenceException if the assembly lacks a description or
-							// title attribute; the outer catch turns that into a null result.
 							item.Description = assemblyDescriptionAttribute.Description;
 							item.AssemblyTitle = assemblyTitleAttribute.Title;
 							item.AssemblyIdentifier = text2;
@@ -338,7 +341,7 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 						}
 					}
 				}
-				catch (FileNotFoundException ex8)
+				catch (Exception ex8)
 				{
 					Debug.WriteLine("Reference Connector Couldn't find assembly to run connector: " + ex8.Message);
 				}

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using ReferenceConnector;
 using Xunit;
 
@@ -20,6 +21,18 @@ namespace BackEnd.Tests
             Assert.True(storage.Connected);
             Assert.Equal(Connection, storage.ConnectionString);
             Assert.Equal(Stand.Key, storage.Credentials);
+
+            // A refused key, then Cancel: the dialog opened again still shows the accepted key.
+            Stand.WithDialogs(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateNewConnection),
+                dialog => { dialog.Set("txtDeepLAPI", "WRONG"); dialog.Press("okButton"); },
+                message => message.Close(),
+                dialog => dialog.Press("cancelButton"));
+            Assert.False(storage.Connected);
+            storage = Stand.Storage();
+            string key = null;
+            Stand.WithDialogs(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateNewConnection),
+                dialog => { key = dialog.Controls.Find("txtDeepLAPI", true)[0].Text; dialog.Press("cancelButton"); });
+            Assert.Equal(Stand.Key, key);
         }
 
         [Fact]
@@ -67,6 +80,22 @@ namespace BackEnd.Tests
             extension.Call(ref storage, ReferenceConnectorSubTaskType.ClearErrors);
             extension.Call(ref storage, ReferenceConnectorSubTaskType.ErrorCount);
             Assert.Equal(0, storage.ErrorCount);
+
+            // A second result for segment 0 is an error, and the segments queued after it finish.
+            Stand.Services.Keys.Add("DEEPL-SHORT-LIVED");
+            for (int i = 0; i < 8; i++)
+            {
+                storage.SourceSegmentNumber = i == 0 ? 0 : i + 2;
+                storage.SearchString = "More";
+                extension.Call(ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
+            }
+            Assert.True(Task.Run(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.WaitOnTask)).Wait(30000));
+            Stand.Services.Keys.Remove("DEEPL-SHORT-LIVED");
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.ErrorCount);
+            Assert.Equal(1, storage.ErrorCount);
+            storage.SourceSegmentNumber = 9;
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);
+            Assert.Equal(1, storage.TranslationCount);
         }
 
         [Fact]

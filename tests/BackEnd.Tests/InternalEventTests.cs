@@ -94,6 +94,27 @@ namespace BackEnd.Tests
             Assert.Equal(source, File.ReadAllText(storage.NewFileName));
         }
 
+        [Fact]
+        public void PoInLegacyCharsetWithEntriesNotSeparatedByBlankLinesComesBackWhole()
+        {
+            IFileIO plugin = Plugin<IFileIO>("CylaDor.dll", "CylaDor.FileIOPlugin");
+            string po = Path.Combine(work, "legacy.po");
+            string text = string.Join("\n", "msgid \"\"", "msgstr \"\"", "\"Project-Id-Version: app 1.0\\n\"",
+                "\"Content-Type: text/plain; charset=ISO-8859-1\\n\"", "\"Plural-Forms: nplurals=2; plural=(n > 1);\\n\"", "",
+                "msgid \"Café\"", "msgstr \"Café au lait\"", "", "msgid \"Open\"", "msgstr \"Ouvrir\"",
+                "msgid \"\"", "\"Close the \"", "\"file\"", "msgstr \"Fermer le fichier\"", "",
+                "msgid \"Save\"", "msgstr \"Enregistrer <script type=\\\"x\\\">\"", "") + "\n";
+            File.WriteAllText(po, text, System.Text.Encoding.GetEncoding(28591));
+            InternalEventAPITransactionStorage storage = Storage(InternalEventType.FileIO, (int)FileIOSubtaskType.OnInsert, po);
+            plugin.OnInsert(ref storage);
+            Assert.Contains("<DIV id='CATID'>Café</DIV>", File.ReadAllText(po + "html"));
+
+            File.Copy(po + ".trans.html", po + "html", true);
+            storage = Storage(InternalEventType.FileIO, (int)FileIOSubtaskType.OnExtract, po + "html");
+            plugin.OnExtract(ref storage);
+            Assert.Equal(text.Replace("ISO-8859-1", "UTF-8"), File.ReadAllText(po));
+        }
+
         /// <summary>
         /// GetRendering with the layout given as the host gives it (backslashes), guarding against
         /// the error box the renderer shows when it fails.

@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.Win32;
 using ReferenceConnector;
 using Xunit;
@@ -51,6 +54,8 @@ namespace BackEnd.Tests
             {
                 Assert.Equal(Server, settings.GetValue("PROMTServer"));
                 Assert.Equal(1, settings.GetValue("PROMTSelectedDirection"));
+                byte[] password = Convert.FromBase64String((string)settings.GetValue("PROMTPassword"));
+                Assert.Equal(Stand.Password, Encoding.UTF8.GetString(ProtectedData.Unprotect(password, null, DataProtectionScope.CurrentUser)));
             }
         }
 
@@ -63,6 +68,10 @@ namespace BackEnd.Tests
             Assert.Equal("The source and target languages must be different.", storage.ErrorMsg);
 
             storage = extension.Translate(Connection(), "English (United States)", "Russian (Russia)", "Hello");
+            Assert.False(storage.Connected);
+            Assert.Equal("The translation server has no direction for this language pair.", storage.ErrorMsg);
+            // English-French matches only the target and German-English only the source.
+            storage = extension.Translate(Connection(), "German (Germany)", "French (France)", "Hallo");
             Assert.False(storage.Connected);
             Assert.Equal("The translation server has no direction for this language pair.", storage.ErrorMsg);
 

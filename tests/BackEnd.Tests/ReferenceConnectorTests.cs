@@ -58,6 +58,16 @@ namespace BackEnd.Tests
             Deployment.Use(emptyPublic);
             // LorviLio.Configure is not used, and says so.
             Assert.Throws<NotSupportedException>(() => new ReferenceExtensionPrivate().Configure(ReferenceConnectorType.GenericTm));
+
+            // With two connectors deployed, the user picks the one to configure.
+            File.Copy(Path.Combine(Deployment.Public, "Contoso Labs", "Catalyst 2023", "Plugin", "GoogleMT.dll"), Path.Combine(plugins, "GoogleMT.dll"));
+            Exception thrown = null;
+            Stand.WithDialogs(() => thrown = Record.Exception(() => new ReferenceExtensionPrivate().Configure(ReferenceConnectorType.GenericTm)), dialog =>
+            {
+                ((System.Windows.Forms.ListView)dialog.Controls.Find("connectorListBox", true)[0]).FindItemWithText("LorviLio").Selected = true;
+                dialog.Press("okButton");
+            });
+            Assert.IsType<NotSupportedException>(thrown);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using ReferenceConnector;
@@ -89,7 +90,9 @@ namespace PromtConnector
                     strProxySettings = (string)rk.GetValue(strValueName);
                     _ProxySettings = Convert.ToBoolean(strProxySettings, CultureInfo.InvariantCulture);
                     strValueName = "PROMTPassword";
-                    _ProMTPassword = (string)rk.GetValue(strValueName);
+                    // The password is kept encrypted for the current user, as WriteRegistry
+                    // stores it.
+                    _ProMTPassword = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String((string)rk.GetValue(strValueName)), null, DataProtectionScope.CurrentUser));
                     strValueName = "PROMTUsername";
 	                _ProMTUsername = (string)rk.GetValue(strValueName);
                     strValueName = "PROMTServer";
@@ -128,8 +131,8 @@ namespace PromtConnector
 
         /// <summary>
         /// Saves the settings under HKCU\&lt;appPath&gt;\MTSettings and always marks first run as
-        /// done. Registry errors in the caught list are swallowed, so a failed save leaves no trace
-        /// for the caller.
+        /// done. The service password is stored encrypted for the current user (DPAPI). Registry
+        /// errors in the caught list are swallowed, so a failed save leaves no trace for the caller.
         /// </summary>
         private static void WriteRegistry(
             string portNumber, string proxyServer, 
@@ -162,7 +165,7 @@ namespace PromtConnector
                     rk.SetValue("HasProxy", proxySettings);
                     rk.SetValue("PROMTFirstRun", false);
                     rk.SetValue("PROMTServer", proMTUrl);
-                    rk.SetValue("PROMTPassword", proMTPassword);
+                    rk.SetValue("PROMTPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(proMTPassword), null, DataProtectionScope.CurrentUser)));
                     rk.SetValue("PROMTUsername", proMTUsername);
                     rk.SetValue("PROMTLangDirs", strLanguageDirs);
                     rk.SetValue("PROMTSelectedDirection", nSelectedDirection);
@@ -175,7 +178,7 @@ namespace PromtConnector
                     rk.SetValue("HasProxy", proxySettings);
                     rk.SetValue("PROMTFirstRun", false);
                     rk.SetValue("PROMTServer", proMTUrl);
-                    rk.SetValue("PROMTPassword", proMTPassword);
+                    rk.SetValue("PROMTPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(proMTPassword), null, DataProtectionScope.CurrentUser)));
                     rk.SetValue("PROMTUsername", proMTUsername);
                     rk.SetValue("PROMTLangDirs", strLanguageDirs);
                     rk.SetValue("PROMTSelectedDirection", nSelectedDirection);
@@ -579,9 +582,8 @@ namespace PromtConnector
             
             bool LanguagesMatch = false;
             int position = 0;
-            // Both flags are set once and never reset inside the loop, so they stay true for later
-            // directions. position is the index of the direction on which the second flag becomes
-            // true.
+            // Both flags are reset for each direction, so source and target must match the same
+            // one. position is the index of that direction.
             bool letsLookSource = false;      // The source language has been found among all the possible source languages
             bool letsLookTarget = false;      // The target language has been found among al the possible target languages
 
@@ -596,6 +598,7 @@ namespace PromtConnector
                 string[] langPair = direction.Split('-');
                 string providerSourceLang = langPair[0];    //load direction source language from ProMT server
                 string providerTargetLang = langPair[1];    //load direction target language from ProMT server
+                letsLookSource = letsLookTarget = false;
                 // VUELVO A COMPARAR TARGET = TARGET, SOURCE = SOURCE
                 if (providerSourceLang == TransSrcLang)
                 {
