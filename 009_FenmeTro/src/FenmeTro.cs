@@ -42,9 +42,9 @@ namespace FenmeTro
                 return;
             }
 
-            // The count is the number of cached segments, not resultNum, so it can be larger than
-            // the range RunGetFuzzyTranslationFromMap accepts.
-            transStorage.TranslationCount = vConnectionObj.searchResultsMap[aIndex].segments.Length;
+            // The count is the smaller of resultNum and the cached segments, the range
+            // RunGetFuzzyTranslationFromMap accepts.
+            transStorage.TranslationCount = Math.Min ( vConnectionObj.searchResultsMap[aIndex].resultNum, vConnectionObj.searchResultsMap[aIndex].segments.Length );
         }//RunGetTranslationCount
 
 
@@ -89,9 +89,8 @@ namespace FenmeTro
 
                 if ( segmentMap[transNum].attributes != null )
                 {
-                    // Find returns null when there is no catalyst_data attribute, and reading
-                    // value then throws; the empty catch hides this, so the source and target
-                    // below are left unset.
+                    // Find returns a default Attribute when there is no catalyst_data attribute,
+                    // so CatalystData becomes null.
                     TalbeRioTMV5Protocol.Attribute attr = segmentMap[transNum].attributes.Find ( x => x.name == "catalyst_data" );
                     transStorage.CatalystData = attr.value;
                 }

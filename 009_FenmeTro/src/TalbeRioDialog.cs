@@ -63,14 +63,14 @@ namespace FenmeTro
                 _targetComboBox.Items.Clear();
 
                 // When the address check returns true, data flows the other way: the boxes are
-                // overwritten from vConnectionObj and the login box is ticked. Otherwise typed
-                // values reach vConnectionObj only while the login box is ticked; unticked, it
-                // keeps whatever it held before.
+                // overwritten from vConnectionObj and the login box is ticked. Otherwise the typed
+                // server always reaches vConnectionObj, and the login values only while the login
+                // box is ticked; unticked, they stay as the address check cleared them.
                 if (!vConnectionObj.IsCredentialsEmbeddedServerUrl(_serverNameBox.Text))
                 {
+                    vConnectionObj.ServerName = _serverNameBox.Text;
                     if (_checkLogin.Checked == true)
                     {
-                        vConnectionObj.ServerName = _serverNameBox.Text;
                         vConnectionObj.UserName = _userNameBox.Text;
                         vConnectionObj.Password = _passwordBox.Text;
                         vConnectionObj.TmName = _tmBox.Text;
@@ -158,8 +158,18 @@ namespace FenmeTro
                 return;
             }
 
-            // No box text is copied here, so this connects with what the last test or the URL
-            // check left in vConnectionObj.
+            // The boxes are read as Test reads them, so this connects with what the dialog shows.
+            if (!vConnectionObj.IsCredentialsEmbeddedServerUrl(_serverNameBox.Text))
+            {
+                vConnectionObj.ServerName = _serverNameBox.Text;
+                if (_checkLogin.Checked == true)
+                {
+                    vConnectionObj.UserName = _userNameBox.Text;
+                    vConnectionObj.Password = _passwordBox.Text;
+                    vConnectionObj.TmName = _tmBox.Text;
+                }
+            }
+            vConnectionObj.TmUpdatePassword = _tmUpdatePwdBox.Text;
             vConnectionObj.RunConnect();
             if (vConnectionObj.ConnectedSuccess)
             {
@@ -258,7 +268,7 @@ namespace FenmeTro
                 //try to find an item that contains the text before the parenthesis.
                 foreach (string item in comboBox.Items)
                 {
-                    if (-1 != item.IndexOf(firstWord))
+                    if (firstWord.Length > 0 && -1 != item.IndexOf(firstWord))
                     {
                         comboBox.SelectedIndex = comboBox.Items.IndexOf(item);
                         return true;
@@ -275,7 +285,8 @@ namespace FenmeTro
             }
 
             //Give up
-            comboBox.SelectedIndex = 0;
+            if (comboBox.Items.Count > 0)
+                comboBox.SelectedIndex = 0;
             return false;
         }
 

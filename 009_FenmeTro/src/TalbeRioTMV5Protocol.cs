@@ -211,16 +211,15 @@ namespace FenmeTro
             {
                 nPos = nPos + "?TM=".Length;
                 nEnd = s.IndexOf("&", nPos);
+                // Without a following '&' the TM name and server stay empty and the call returns
+                // false.
                 if (-1 < nEnd)
                 {
-                    // Without a following '&' the TM name stays empty and the call returns false.
                     TmName = szServerUrl.Substring(nPos, nEnd - nPos);
+                    // Keeps everything before the '&' that ends the TM value, query included;
+                    // SanityCheckServerURL trims it later.
+                    ServerName = szServerUrl.Substring(0, nEnd);
                 }
-
-                // Keeps everything before the '&' that ends the TM value, query included;
-                // SanityCheckServerURL trims it later. With no '&', nEnd is -1 and Substring
-                // throws.
-                ServerName = szServerUrl.Substring(0, nEnd);
             }
             else
             {
@@ -233,9 +232,8 @@ namespace FenmeTro
                     if (-1 < nEnd)
                     {
                         TmName = szServerUrl.Substring(nPos, nEnd - nPos);
+                        ServerName = szServerUrl.Substring(0, nEnd);
                     }
-
-                    ServerName = szServerUrl.Substring(0, nEnd);
                 }
             }
 
@@ -848,15 +846,21 @@ namespace FenmeTro
 
             SearchResultsList list = JsonConvert.DeserializeObject<SearchResultsList>(commandResponse);
 
-            // Newest first. The long difference is cast to int, so gaps beyond the int range can
-            // flip sign and misorder.
-            Array.Sort(list.segments, (first, second) => (int)(second.modificationDate - first.modificationDate));
+            // Newest first.
+            Array.Sort(list.segments, (first, second) => second.modificationDate.CompareTo(first.modificationDate));
 
             int id = transStorage.SourceSegmentNumber;
-            // Several pool threads may add to the map at once.
+            // Several pool threads may add to the map at once. A second result for the same
+            // segment throws; the mutex is released either way.
             resultsMutex.WaitOne();
-            searchResultsMap.Add(id, list);
-            resultsMutex.ReleaseMutex();
+            try
+            {
+                searchResultsMap.Add(id, list);
+            }
+            finally
+            {
+                resultsMutex.ReleaseMutex();
+            }
 
             return true;
         }

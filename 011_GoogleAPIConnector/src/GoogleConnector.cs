@@ -186,8 +186,8 @@ namespace GoogleAPIConnector
 
     /// <summary>
     /// Registers each service code under its culture's LCID; the first code wins for a duplicate
-    /// LCID. A code that CultureInfo rejects, or a bad response, throws and stops the loop, leaving
-    /// only the codes added so far.
+    /// LCID. A code that CultureInfo rejects is skipped; a bad response throws and stops the loop,
+    /// leaving only the codes added so far.
     /// </summary>
     private void ParseLanguageResponse(string ResponseString)
     {
@@ -196,7 +196,15 @@ namespace GoogleAPIConnector
         LanguageResponse response = JsonConvert.DeserializeObject<LanguageResponse>(ResponseString);
         foreach (Language l in response.data.languages)
         {
-          CultureInfo c = new CultureInfo(l.language);
+          CultureInfo c;
+          try
+          {
+            c = new CultureInfo(l.language);
+          }
+          catch (CultureNotFoundException)
+          {
+            continue;
+          }
           if (googleTransCodes.ContainsKey(c.LCID) == false)
           {
             googleTransCodes.Add(c.LCID, l.language);
@@ -481,6 +489,12 @@ namespace GoogleAPIConnector
           startTime = DateTime.Now;
           nTasksInTimeFrame = 0;
         }
+      }
+      else
+      {
+        // The window elapsed below the maximum, so a new one starts with the count at zero.
+        startTime = DateTime.Now;
+        nTasksInTimeFrame = 0;
       }
 
       vConnectionObj.StartSearch(ref transStorage, _ConnectionDetails, _LanguagePair);

@@ -389,11 +389,17 @@ namespace GoogleAPIConnector
                 searchResult.Source = transStorage.SearchString;
                 searchResult.Translation = translatedString;
                 resultsMutex.WaitOne();
+                try
+                {
                     // Dictionary.Add throws on a segment number that is already present. The catch
                     // below then swallows it and returns true, and the first stored translation is
-                    // kept.
+                    // kept; the mutex is released either way.
                     searchResultsMap.Add(Segment, searchResult);
-                resultsMutex.ReleaseMutex();
+                }
+                finally
+                {
+                    resultsMutex.ReleaseMutex();
+                }
                 
                 return true;
             }

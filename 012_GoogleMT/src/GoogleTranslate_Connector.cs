@@ -351,8 +351,15 @@ namespace GoogleMT
             }
 
             // This tests the connection again on every context creation, so each new context needs
-            // network access.
-            transStorage.Connected = TestConnection(_ProxySettings, _ProxyServer, _PortNumber);
+            // network access. An unreachable network or proxy leaves the context unconnected.
+            try
+            {
+                transStorage.Connected = TestConnection(_ProxySettings, _ProxyServer, _PortNumber);
+            }
+            catch (WebException)
+            {
+                transStorage.Connected = false;
+            }
 
             // Runs after the test, even if it failed. _SelectedLangPair must be set before any
             // RunGetSingleTranslation call builds a URL.
@@ -1062,7 +1069,7 @@ namespace GoogleMT
 
                         targetLang,
 
-                        sourceText);
+                        Uri.EscapeDataString(sourceText));
 
                 }
 
@@ -1204,7 +1211,7 @@ namespace GoogleMT
 
                     targetLang,
 
-                    sourceText);
+                    Uri.EscapeDataString(sourceText));
 
 
 

@@ -34,6 +34,9 @@ namespace ZennoVel
             mWorker.WorkerSupportsCancellation = true;
             mWorker.DoWork += bw_DoWork;
             mWorker.ProgressChanged += bw_ProgressChanged;
+            mWorker.RunWorkerCompleted += bw_RunWorkerCompleted;
+            // Closing the dialog stops the polling.
+            this.FormClosed += (sender, e) => mWorker.CancelAsync();
 
             // These are kept for the language check in okButton_Click.
             mTTKSourceLang = transStorage.SourceLanguage;
@@ -199,8 +202,12 @@ namespace ZennoVel
                    break;
 
                 // Reads mApiToken, not the text box, because this runs on a pool thread where form
-                // controls must not be touched.
-                status = ZennoVelServiceHelper.GetApiStatus(mApiToken, mSelectedEngine.name);
+                // controls must not be touched. The engine is read once, as the UI thread may clear
+                // it; without one this round is skipped.
+                Engine engine = mSelectedEngine;
+                if (engine == null)
+                    continue;
+                status = ZennoVelServiceHelper.GetApiStatus(mApiToken, engine.name);
                 // The percentage 2 is never read; the status travels in UserState. ProgressChanged
                 // is raised on the UI thread, so its handler may touch controls.
                 worker.ReportProgress(2, status);
@@ -212,6 +219,18 @@ namespace ZennoVel
             this.apiStatus = e.UserState.ToString();
             // updateControls asks the service for the status again and overwrites apiStatus.
             updateControls();
+        }
+
+        /// <summary>
+        /// A worker cancelled while it slept ends even when the status has gone back in progress
+        /// meanwhile; the loader is then still shown, and polling starts again.
+        /// </summary>
+        private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (loaderBox.Visible)
+            {
+                mWorker.RunWorkerAsync();
+            }
         }
 
         private void updateControls()
@@ -274,7 +293,8 @@ namespace ZennoVel
                     engineList.Enabled = true;
                     apiStatusLabel.Enabled = false;
                     apiStatusLabel.Text = apiStatusLabel.Text + "...";
-                    // RunWorkerAsync throws if the worker is already running.
+                    // RunWorkerAsync throws if the worker is already running; a worker that is
+                    // ending on a cancel starts again from bw_RunWorkerCompleted.
                     if(mWorker.IsBusy == false)
                     {
                         mWorker.RunWorkerAsync();

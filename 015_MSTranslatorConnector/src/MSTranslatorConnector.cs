@@ -185,7 +185,8 @@ namespace MSTranslatorConnector
             {
                 _ClientID = split[0];
                 _ClientSecret = split[1];
-                _Category = split[2];
+                // The category is optional: "id/secret" has none.
+                _Category = split.Length > 2 ? split[2] : "";
 
                 if (GetLanguagesForTranslate())
                 {

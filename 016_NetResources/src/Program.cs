@@ -57,10 +57,12 @@ namespace NetResources
                 List<string> lstWarnings = new List<string>();
                 List<string> lstInfoMsgs = new List<string>();
 
-                // A parse failure here returns false without setting failureCode, so Main still
-                // returns 0.
+                // A parse failure counts as a failed conversion.
                 if (!PopulateArraysFromCRes(resFilename, ref lstKeys, ref lstValues, ref lstTypes, ref lstMetaDatas, ref lstComments, ref _aImages))
+                {
+                    failureCode = -3;
                     return false;
+                }
 
                 AssemblyGen.GenerateResXFile(Path.ChangeExtension(resFilename, ".resx"), lstKeys.ToArray(), lstValues.ToArray(), lstTypes.ToArray(),
                                                  lstMetaDatas.ToArray(), lstComments.ToArray(), _aImages,
@@ -111,8 +113,10 @@ namespace NetResources
             {
                 string resDirectory = Path.GetDirectoryName(resFilename);
                 // Keys are joined with a backslash onto the description file's folder, so image
-                // paths are resolved relative to it.
-                resDirectory += "\\";
+                // paths are resolved relative to it; a bare file name leaves them relative to the
+                // current folder.
+                if (resDirectory.Length > 0)
+                    resDirectory += "\\";
 
                 if (!resFilename.EndsWith(".xres") && !resFilename.EndsWith(".bres"))
                 {
@@ -200,9 +204,8 @@ namespace NetResources
                         if (File.Exists(resDirectory + _key))
                         {
                             byte[] imageData = File.ReadAllBytes(resDirectory + _key);
-                            // SortedList.Add throws on a duplicate key, so a name already cached
-                            // from a data entry makes the whole parse fail and return false.
-                            _aImages.Add(_key, imageData);
+                            // A name already cached from a data entry is the same file, cached again.
+                            _aImages[_key] = imageData;
                         }
                     }
                     xmlImageReader.ReadToFollowing("imagedata");

@@ -7,7 +7,7 @@ namespace Services
 {
     internal class GoogleApi
     {
-        private static readonly string[] Languages = { "en:English", "de:German", "fr:French", "es:Spanish", "it:Italian", "ja:Japanese" };
+        private static readonly string[] Languages = { "en:English", "hmn:Hmong", "de:German", "fr:French", "es:Spanish", "it:Italian", "ja:Japanese" };
 
         private readonly ServiceHost host;
 

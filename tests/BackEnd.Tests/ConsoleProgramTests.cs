@@ -26,10 +26,11 @@ namespace BackEnd.Tests
             Directory.Delete(work, true);
         }
 
-        private static int Run(string program, params string[] args)
+        private int Run(string program, params string[] args)
         {
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
             start.UseShellExecute = false;
+            start.WorkingDirectory = work;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process process = Process.Start(start))
             {
@@ -86,7 +87,9 @@ namespace BackEnd.Tests
                 icon.Save(Path.Combine(work, "icon.png"), System.Drawing.Imaging.ImageFormat.Png);
                 icon.Save(Path.Combine(work, "logo.png"), System.Drawing.Imaging.ImageFormat.Png);
             }
-            Assert.Equal(0, Run("NetResources.exe", Write("strings.xres", Description)));
+            // A bare file name, as run from the description's folder.
+            Write("strings.xres", Description);
+            Assert.Equal(0, Run("NetResources.exe", "strings.xres"));
             using (ResXResourceReader reader = new ResXResourceReader(Path.Combine(work, "strings.resx")) { UseResXDataNodes = true })
             {
                 var nodes = reader.Cast<DictionaryEntry>().ToDictionary(e => (string)e.Key, e => (ResXDataNode)e.Value);
@@ -122,6 +125,7 @@ namespace BackEnd.Tests
             Directory.CreateDirectory(Path.Combine(work, "blocked.resx"));
             Assert.Equal(253, Run("NetResources.exe", Write("blocked.xres", Description)));
             Assert.Equal(252, Run("NetResources.exe", Write("broken.bres", "not a description")));
+            Assert.Equal(253, Run("NetResources.exe", Write("broken.xres", "not a description")));
             Assert.Equal(1, Run("NetResources.exe", Write("bad.xres", Description.Replace("3, 4", "three"))));
         }
     }

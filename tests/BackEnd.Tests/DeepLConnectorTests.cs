@@ -1,4 +1,3 @@
-using System.Threading.Tasks;
 using ReferenceConnector;
 using Xunit;
 
@@ -83,17 +82,11 @@ namespace BackEnd.Tests
 
             // A second result for segment 0 is an error, and the segments queued after it finish.
             Stand.Services.Keys.Add("DEEPL-SHORT-LIVED");
-            for (int i = 0; i < 8; i++)
-            {
-                storage.SourceSegmentNumber = i == 0 ? 0 : i + 2;
-                storage.SearchString = "More";
-                extension.Call(ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
-            }
-            Assert.True(Task.Run(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.WaitOnTask)).Wait(30000));
+            Assert.True(extension.BatchAfterADuplicate(ref storage, "More"));
             Stand.Services.Keys.Remove("DEEPL-SHORT-LIVED");
             extension.Call(ref storage, ReferenceConnectorSubTaskType.ErrorCount);
             Assert.Equal(1, storage.ErrorCount);
-            storage.SourceSegmentNumber = 9;
+            storage.SourceSegmentNumber = 16;
             extension.Call(ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);
             Assert.Equal(1, storage.TranslationCount);
         }

@@ -42,6 +42,22 @@ namespace BackEnd.Tests
                 dialog => dialog.Press("_okButton"));
             Assert.True(storage.Connected);
             Assert.Equal("GenericTM:TalbeRio TM Server v5://" + Server + ";alice;secret;General;;en-US;fr-FR", storage.ConnectionString);
+
+            // OK without Test connects with what the boxes show.
+            storage = Stand.Storage();
+            Stand.WithDialogs(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateNewConnection),
+                dialog =>
+                {
+                    dialog.Set("_serverNameBox", Server);
+                    dialog.Tick("_checkLogin");
+                    dialog.Set("_userNameBox", Stand.User);
+                    dialog.Set("_passwordBox", Stand.Password);
+                    dialog.Set("_tmBox", "General");
+                    dialog.Press("_okButton");
+                },
+                refused => refused.Close(),
+                dialog => dialog.Press("Cancelbutton"));
+            Assert.True(storage.Connected);
         }
 
         [Fact]
@@ -87,6 +103,12 @@ namespace BackEnd.Tests
             storage.SourceSegmentNumber = 1;
             extension.Call(ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);
             Assert.Equal(0, storage.TranslationCount);
+
+            // A second search for segment 0 fails, and the searches queued after it finish.
+            Assert.True(extension.BatchAfterADuplicate(ref storage, "Good morning"));
+            storage.SourceSegmentNumber = 16;
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);
+            Assert.Equal(1, storage.TranslationCount);
         }
 
         [Fact]

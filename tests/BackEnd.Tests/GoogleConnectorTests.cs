@@ -54,6 +54,12 @@ namespace BackEnd.Tests
             }
             extension.Call(ref storage, ReferenceConnectorSubTaskType.HasErrors);
             Assert.False(storage.HasErrors);
+
+            // A second result for segment 0 is dropped, and the segments queued after it finish.
+            Assert.True(extension.BatchAfterADuplicate(ref storage, "More"));
+            storage.SourceSegmentNumber = 16;
+            extension.Call(ref storage, ReferenceConnectorSubTaskType.GetTranslationCount);
+            Assert.Equal(1, storage.TranslationCount);
         }
 
         [Fact]

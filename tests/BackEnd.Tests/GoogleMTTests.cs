@@ -52,6 +52,8 @@ namespace BackEnd.Tests
             storage = extension.Translate(Connection, "English (United States)", "German (Germany)", "R&D_team");
             Assert.Equal("[de] RDteam", storage.TargetText);
             Assert.Equal("R&D_team", storage.SourceText);
+            storage = extension.Translate(Connection, "English (United States)", "German (Germany)", "C# + C++ at 100%");
+            Assert.Equal("[de] C# + C++ at 100%", storage.TargetText);
         }
 
         [Fact]

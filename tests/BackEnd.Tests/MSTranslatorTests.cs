@@ -31,6 +31,10 @@ namespace BackEnd.Tests
             ReferenceConnectorTransactionStorage storage = Stand.Load("MSTranslatorConnector").Translate(Connection, "English (United States)", "German (Germany)", "Hello ^^^^ <b>world</b>");
             Assert.True(storage.Connected);
             Assert.Equal("[de] Hello ^^^^ <b>world</b>", storage.TargetText);
+
+            // Without a category the connection string has only the client id and the secret.
+            storage = Stand.Load("MSTranslatorConnector").Translate("GenericMT:MSTranslatorConnector://client/" + Stand.Key, "English (United States)", "German (Germany)", "Hello");
+            Assert.Equal("[de] Hello", storage.TargetText);
         }
 
         [Fact]

@@ -121,6 +121,22 @@ namespace BackEnd.Tests
         }
 
         /// <summary>
+        /// Queues segment 0 a second time, then segments 10 to 16, and tells whether the connector
+        /// finishes them all within thirty seconds.
+        /// </summary>
+        public static bool BatchAfterADuplicate(this ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, string text)
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                storage.SourceSegmentNumber = i == 0 ? 0 : i + 9;
+                storage.SearchString = text;
+                extension.Call(ref storage, ReferenceConnectorSubTaskType.BuildTranslationList);
+            }
+            ReferenceConnectorTransactionStorage waiting = storage;
+            return System.Threading.Tasks.Task.Run(() => extension.Call(ref waiting, ReferenceConnectorSubTaskType.WaitOnTask)).Wait(30000);
+        }
+
+        /// <summary>
         /// Runs a job that shows dialogs, driving each new dialog the way a user would: a WinForms
         /// timer finds it and hands it to the next step, which fills its fields and clicks.
         /// </summary>

@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
 using ReferenceConnector;
 using Xunit;
 
@@ -17,6 +20,51 @@ namespace BackEnd.Tests
                 dialog => { dialog.Set("apiTokenBox", Stand.Key); dialog.Press("checkTokenButton"); dialog.Press("okButton"); });
             Assert.True(storage.Connected);
             Assert.Equal("GenericMT:ZennoVel://" + Stand.Key + "/General", storage.ConnectionString);
+        }
+
+        /// <summary>
+        /// Runs the action once the condition holds, checked by a WinForms timer.
+        /// </summary>
+        private static void Once(Func<bool> ready, Action act)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (ready())
+                {
+                    timer.Stop();
+                    act();
+                }
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void ShuttingDownRightAfterALaunchSettledPollsUntilTheEngineIsOffline()
+        {
+            Stand.Services.Keys.Add("ZENNO-POLL");
+            ReferenceExtensionPrivate extension = Stand.Load("ZennoVel");
+            ReferenceConnectorTransactionStorage storage = Stand.Storage("", "English (United States)", "French (France)");
+            DateTime until = DateTime.Now.AddSeconds(25);
+            Stand.WithDialogs(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateNewConnection),
+                dialog =>
+                {
+                    dialog.Set("apiTokenBox", "ZENNO-POLL");
+                    dialog.Press("checkTokenButton");
+                    ((ComboBox)dialog.Controls.Find("engineList", true)[0]).SelectedIndex = 1;
+                    dialog.Press("launchShutdownButton");
+                    // Shut down as soon as the launch has settled, while the polling worker sleeps.
+                    Control button = dialog.Controls.Find("launchShutdownButton", true)[0];
+                    Once(() => button.Enabled, () => dialog.Press("launchShutdownButton"));
+                },
+                question => question.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick(),
+                dialog =>
+                {
+                    Control button = dialog.Controls.Find("launchShutdownButton", true)[0];
+                    Once(() => button.Enabled || DateTime.Now > until, () => dialog.Press(button.Enabled ? "okButton" : "cancelButton"));
+                });
+            Assert.True(storage.Connected);
+            Assert.Equal("GenericMT:ZennoVel://ZENNO-POLL/Legal", storage.ConnectionString);
         }
 
         [Fact]
