@@ -1054,16 +1054,16 @@ namespace PDF2WordExplorer
 
             if(result == true)
             {
-                // The SDK assembly is placed next to the target executable before compiling, so
-                // the new program can load it. An existing copy is overwritten. This copy sits
-                // outside the try, so a failure here is not caught by the handler below.
-                File.Copy(
-                    Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "BCL.easyConverter.Word.dll"),
-                    Path.Combine(Path.GetDirectoryName(saveExeFileDialog.FileName), "BCL.easyConverter.Word.dll"),
-                    true);
-
                 try
                 {
+                    // The SDK assembly is placed next to the target executable before compiling,
+                    // so the new program can load it. An existing copy is overwritten; a failed
+                    // copy is reported like a failed build.
+                    File.Copy(
+                        Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "BCL.easyConverter.Word.dll"),
+                        Path.Combine(Path.GetDirectoryName(saveExeFileDialog.FileName), "BCL.easyConverter.Word.dll"),
+                        true);
+
                     if(this.DoBuildExe(saveExeFileDialog.FileName))
                         MessageBox.Show("Your executable has been successfully created.", "Build Exe Done", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     else

@@ -124,7 +124,8 @@ namespace PDF2WordExplorer
         /// <param name="d"></param>
         public void DoubleLiteral(double d)
         {
-            sb.Append(d);
+            // Invariant, so the literal has a decimal point whatever the locale.
+            sb.Append(d.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>

@@ -82,8 +82,9 @@ namespace WebView2Control
         private void WebViewForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             // Only a close that did not go through SetFinished(true) counts as closed by the user.
-            // It is reported to the host with wParam 0 and an empty lParam string.
-            if (!m_bFinished)
+            // It is reported to the host with wParam 0 and an empty lParam string, once the host
+            // has set a message id (-1 means none).
+            if (!m_bFinished && m_nUserClosedMsgID > -1)
             {
                 PostMessage(m_hWndParent, m_nUserClosedMsgID, 0, "");
             }

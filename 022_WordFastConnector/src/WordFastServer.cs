@@ -172,9 +172,10 @@ namespace WordFastConnector
             {
                 foreach (string myStr in myConnParams)
                 {
-                    if (i == 0)
+                    // Fields 5 and 6 are the languages, as written below.
+                    if (i == 6)
                         myConnectionDialog.TargetLang = myStr;
-                    if (i == 1)
+                    if (i == 5)
                         myConnectionDialog.SourceLang = myStr;
                     i++;
                 }
@@ -309,7 +310,8 @@ namespace WordFastConnector
             try
             {
                 // call the TalkToServer method and pass the wf username and password in the username:password@servername:portnumber format as string body with 22 as command number and 5000 as time out
-                if (_userName != "" && _password != "")
+                // A user name or a password alone is sent as well, and the server judges it.
+                if (_userName != "" || _password != "")
                 {
                     string CommandText = _userName + ":" + _password + "@" + _serverName + ":" + _portNumber;
                     wfCmd = TalkToServer(22, CommandText, 5000);
@@ -328,8 +330,9 @@ namespace WordFastConnector
             }
 
             // Polls until ErrCode leaves 0; there is no retry limit, so this only ends once the
-            // relay reports another status.
-            while (wfCmd.ErrCode == 0)
+            // relay reports another status. A status that names no login (nothing was posted, or
+            // the call threw) ends it unconnected.
+            while (wfCmd.ErrCode == 0 && wfCmd.FuncName == 22)
             {
                 wfCmd = WaitStatus(22, 5000);
             }
@@ -375,22 +378,21 @@ namespace WordFastConnector
             return wfCommand;
         }
         /// <summary>
-        /// Same login as RunCreateConnectionContext, returning true on success. Mismatched empty
-        /// and nonempty credentials skip both branches and return true without contacting the
-        /// server.
+        /// Same login as RunCreateConnectionContext, returning true on success. A user name or a
+        /// password alone is sent as a credentialed login.
         /// </summary>
         internal bool CreateConnectionContext(string userName, string userPassword, string wfURL, string portNumber)
         {
             try
             {
-                if (userName != "" && userPassword != "")
+                if (userName != "" || userPassword != "")
                 {
                     WFCommand result;
                     string commandText = userName + ":" + userPassword + "@" + wfURL + ":" + portNumber;
                     result = TalkToServer(22, commandText, 5000);
                     // Only the credentialed path polls until done; the anonymous path checks
                     // ErrCode once, so a slow reply there returns false.
-                    while (result.ErrCode == 0)
+                    while (result.ErrCode == 0 && result.FuncName == 22)
                     {
                         result = WaitStatus(22, 5000);
                     }
@@ -613,31 +615,31 @@ namespace WordFastConnector
 
                         try
                         {
-                            // The rate is the first three characters of cell 0, so "100%" gives
-                            // 100 and "74635%" gives 746. A cell shorter than three characters
-                            // ends the whole method without touching transStorage.
-                            sRate = sRate.Substring(0, 3);
+                            // The rate is the first three characters of cell 0 without a percent
+                            // sign, so "100%" gives 100, "91%" gives 91 and "74635%" gives 746. A
+                            // rate that cannot be read marks no exact match.
+                            sRate = sRate.Substring(0, Math.Min(3, sRate.Length)).TrimEnd('%');
                             bRate = byte.Parse(sRate);
                         }
                         catch (System.ArgumentOutOfRangeException e)
                         {
                             System.Diagnostics.Trace.WriteLine(e.ToString());
-                            return;
+                            continue;
                         }
                         catch (System.ArgumentNullException e)
                         {
                             System.Diagnostics.Trace.WriteLine(e.ToString());
-                            return;
+                            continue;
                         }
                         catch (System.FormatException e)
                         {
                             System.Diagnostics.Trace.WriteLine(e.ToString());
-                            return;
+                            continue;
                         }
                         catch (System.OverflowException e)
                         {
                             System.Diagnostics.Trace.WriteLine(e.ToString());
-                            return;
+                            continue;
                         }
                         sRate = bRate.ToString();
                         aMatches[i, 0] = sRate;
@@ -655,27 +657,25 @@ namespace WordFastConnector
 
             }
             String[] foundArray = new string[foundCount];
-            // Each match is written twice (the inner loop runs j = 0 and 1), and k2 is reset to 0
-            // every time, so only foundArray[0] is ever filled, with the last exact match.
+            // The exact matches fill foundArray in reply order; each is taken once, at j = 0.
+            int k2 = 0;
             for (int i = 0; i < (szLines.Length - 1); i++)
             {
                 for (int j = 0; j < 2; j++)
                 {
-                    if (aMatches[i, 0] == "100")
+                    if (j == 0 && aMatches[i, 0] == "100")
                     {
-                        int k2 = 0;
                         foundArray[k2] = aMatches[i, 1];
                         k2++;
                     }
                 }
             }
-            // TranslationCount counts all exact rows, but only the first slot is guaranteed to be
-            // set.
             _aTranslations = foundArray;
             transStorage.TranslationCount = _aTranslations.Length;
             if (_aTranslations.Length != 0)
             {
-                transStorage.SourceText = translationSource;
+                // The source as the caller gave it, not its escaped form.
+                transStorage.SourceText = transStorage.SearchString;
                 transStorage.TargetText = _aTranslations[0];
             }
         }
@@ -717,9 +717,9 @@ namespace WordFastConnector
                         //Workaround for a bug when the fuzzies returned are like 74635% 
                         double bRate = 0;
                         string tempRate = szCells[j];
-                        // Unlike the exact search, Substring here sits outside the try, so a cell
-                        // shorter than three characters throws to the caller.
-                        tempRate = tempRate.Substring(0, 3);
+                        // As in the exact search: up to three characters, without a percent sign.
+                        // A rate that cannot be read leaves the row at 0, below any threshold.
+                        tempRate = tempRate.Substring(0, Math.Min(3, tempRate.Length)).TrimEnd('%');
                         try
                         {
                             bRate = double.Parse(tempRate);
@@ -727,17 +727,17 @@ namespace WordFastConnector
                         catch (System.ArgumentNullException e)
                         {
                             System.Diagnostics.Trace.WriteLine(e.ToString());
-                            return;
+                            continue;
                         }
                         catch (System.FormatException e)
                         {
                             System.Diagnostics.Trace.WriteLine(e.ToString());
-                            return;
+                            continue;
                         }
                         catch (System.OverflowException e)
                         {
                             System.Diagnostics.Trace.WriteLine(e.ToString());
-                            return;
+                            continue;
                         }
                         aMatches[i].PercentageMatch = bRate;
                         // The comparison is strict, so a row exactly at the threshold is left out;

@@ -92,17 +92,17 @@ namespace Services
             switch (command)
             {
                 case 5:
-                    // Rows, best first: score (3 digits) and date, user, "0", languages, source, target.
+                    // Rows, best first: score with a percent sign and date, user, "0", languages, source, target.
                     StringBuilder rows = new StringBuilder();
                     foreach (TranslationMemory memory in host.TranslationMemories.Values.Where(m => m.Enabled))
                     {
                         foreach (var match in memory.Search(text, 50))
                         {
-                            rows.Append(match.Value.ToString("000") + DateTimeOffset.FromUnixTimeMilliseconds(match.Key.Modified).ToString("yyyyMMdd~HHmmss") + "\t" +
+                            rows.Append(match.Value + "%" + DateTimeOffset.FromUnixTimeMilliseconds(match.Key.Modified).ToString("yyyyMMdd~HHmmss") + "\t" +
                                 match.Key.User + "\t0\t" + memory.SourceLanguage + "\t" + Encode(match.Key.Source) + "\t" + memory.TargetLanguage + ",\t" + Encode(match.Key.Target) + "\r");
                         }
                     }
-                    reply = string.Join("", rows.ToString().Split('\r').Where(r => r != "").OrderByDescending(r => r.Substring(0, 3)).Select(r => r + "\r"));
+                    reply = string.Join("", rows.ToString().Split('\r').Where(r => r != "").OrderByDescending(r => int.Parse(r.Substring(0, r.IndexOf('%')))).Select(r => r + "\r"));
                     return true;
                 case 10:
                     // time, initials, "0", source language, source, target language + ",", target.

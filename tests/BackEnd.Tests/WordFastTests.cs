@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using ReferenceConnector;
 using Xunit;
 
@@ -61,12 +62,19 @@ namespace BackEnd.Tests
             ReferenceConnectorTransactionStorage storage = Stand.Load("WordFastServer").Translate(Connection(), "1033", "1036", "Tom & “Jerry”");
             Assert.Equal(1, storage.TranslationCount);
             Assert.Equal("Tom & « Jerry »", storage.TargetText);
+            Assert.Equal("Tom & “Jerry”", storage.SourceText);
         }
 
         [Fact]
         public void AWrongPasswordIsRefused()
         {
             Assert.False(Stand.Load("WordFastServer").Translate(Connection("wrong"), "1033", "1036", "Hello world").Connected);
+            // A user name without a password is sent to the server, which refuses it, whatever
+            // the relay's last status was.
+            Assert.True(Stand.Load("WordFastServer").Translate(Connection(), "1033", "1036", "Hello world").Connected);
+            Task<bool> empty = Task.Run(() => Stand.Load("WordFastServer").Translate(Connection(""), "1033", "1036", "Hello world").Connected);
+            Assert.True(empty.Wait(20000));
+            Assert.False(empty.Result);
         }
     }
 }
