@@ -239,6 +239,8 @@ namespace CatAndroidRenderer
 				// The wait is limited to 30 seconds; any renderer still running afterwards is
 				// ended below, and a missing output is treated as failure.
 				renderAppProcess.WaitForExit(30000);
+				// A renderer still running is found again by name below, so the handle is freed here.
+				renderAppProcess.Dispose();
 				if (!silent)
 				{
 					info.Close();

@@ -226,10 +226,10 @@ namespace CatUtilLib
         {
             try
             {
-                // Rows run across all entries in document order. indexTermList is an instance
-                // field that is never reset here, so calling Load twice on one instance writes
-                // past the new array's end.
+                // Rows run across all entries in document order, from the first row of the new
+                // array.
                 termList = new string[tigCount, tbxLanguages.Length];
+                indexTermList = 0;
                 foreach (XElement termEntryNode in termEntryNodes.ToArray())
                 {
                     var langSetNodes = termEntryNode.Elements();
@@ -425,7 +425,7 @@ namespace CatUtilLib
                                                 int _localNodeHash = localElementNode.Name.LocalName.ToLower(CultureInformation).GetHashCode();
                                                 if (_localNodeHash == _descripHash || _localNodeHash == _descripNoteHash || _localNodeHash == _termNoteHash)
                                                 {
-                                                    var localAttributes = termGrpNode.Attributes();
+                                                    var localAttributes = localElementNode.Attributes();
                                                     foreach (var localAttribute in localAttributes)
                                                     {
                                                         if (localAttribute.Name.LocalName.ToLower(CultureInformation).GetHashCode() == _typeHash)
@@ -932,13 +932,14 @@ namespace CatUtilLib
                                         }
                                         if (tbxTranslatedMatchedPair.Length > 0)
                                         {
-                                            tbxTranslatedMatchedPair = tbxTranslatedMatchedPair.Replace(szFlag, szFlag+szTermMetadata);
                                             // An ntig's own metadata is spliced in after the flag
                                             // of the term that was already stored. This is why
-                                            // transNum - 1 is used here. If the flag is absent
-                                            // from the term, Replace changes nothing and that
-                                            // metadata is dropped.
-                                            transTerms[transNum-1] = tbxTranslatedMatchedPair;
+                                            // transNum - 1 is used here. The stored term is
+                                            // rebuilt from the unchanged pair each time, so the
+                                            // metadata gathered so far goes in once. If the flag
+                                            // is absent from the term, Replace changes nothing and
+                                            // that metadata is dropped.
+                                            transTerms[transNum-1] = tbxTranslatedMatchedPair.Replace(szFlag, szFlag+szTermMetadata);
                                         }
                                     }
                                 }

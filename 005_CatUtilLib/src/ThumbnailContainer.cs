@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 
 namespace CatUtilLib
 {
@@ -409,6 +410,11 @@ namespace CatUtilLib
 			_FilterLocation = location;
 			_parentFilename = parentName;
 			SuspendLayout();
+			// The controls of the previous filter are disposed; their images stay with _Thumbs.
+			foreach(Control control in this.Controls.Cast<Control>().ToArray())
+			{
+				control.Dispose();
+			}
 			Controls.Clear();
 			foreach (ThumbnailStruct thumb in _Thumbs)
 			{
@@ -436,7 +442,8 @@ namespace CatUtilLib
 				thumb.Dispose();
 			}
 			_Thumbs.Clear();
-			foreach(Control control in this.Controls)
+			// A copy, because disposing a control removes it from Controls.
+			foreach(Control control in this.Controls.Cast<Control>().ToArray())
 			{
 				control.Dispose();
 			}

@@ -298,11 +298,15 @@ namespace CatUtilLib
 					newImage.ThumbnailBig = ThumbnailStruct.CreateThumb(imageStream, 150);
 					newImage.ThumbnailSmall =  ThumbnailStruct.CreateThumb(imageStream, 70);
 
-					// Without a big thumbnail the image is neither cached nor shown, yet true is
-					// still returned.
+					// Without a big thumbnail the image is neither cached nor shown, and false
+					// tells the caller so.
 					if(null != newImage.ThumbnailBig)
 					{
 						_ThumbnailForm.AddSingleThumbnail( newImage,true);
+					}
+					else
+					{
+						return false;
 					}
 				}
 			}
@@ -418,8 +422,14 @@ namespace CatUtilLib
 				}
 				if (_ProgressForm != null)
 				{
-					_ProgressForm.Dispose();
+					// The form belongs to the progress thread, so it is disposed there.
+					if (_ProgressForm.InvokeRequired)
+						_ProgressForm.Invoke(new MethodInvoker(_ProgressForm.Dispose));
+					else
+						_ProgressForm.Dispose();
 				}
+				Application.ThreadException -= this.Application_ThreadException;
+				AppDomain.CurrentDomain.UnhandledException -= this.CurrentDomain_UnhandledException;
 			}
 		}
 		/// <summary>

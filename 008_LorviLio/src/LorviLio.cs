@@ -73,8 +73,11 @@ namespace LorviLio
             if (transStorage.ConnectionString.Length > 0)
               transStorage.Connected = true;
 
-            // The dialog is disposed only on OK or on an exception. A cancelled dialog is left
-            // undisposed.
+            MTSettings.Dispose();
+          }
+          else
+          {
+            // A cancelled dialog is disposed as well.
             MTSettings.Dispose();
           }
         }

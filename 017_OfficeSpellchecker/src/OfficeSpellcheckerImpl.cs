@@ -550,6 +550,11 @@ namespace OfficeSpellchecker
                         checkSpellingRet = true;
 					}
 				}
+				else
+				{
+					// No document open: nothing can be checked.
+					checkSpellingRet = true;
+				}
 			}
 			return checkSpellingRet;
 		}

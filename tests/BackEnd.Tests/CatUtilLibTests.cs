@@ -37,7 +37,7 @@ namespace BackEnd.Tests
             Assert.Equal("save", rows[3][0]);
             Assert.Null(rows[3][1]);
 
-            tbx = new TbxLoader();
+            // The same loader reads another file.
             Assert.True(tbx.Load(Data("terms3.tbx")));
             Assert.Equal(new[] { "window", "Fenster" }, Rows(tbx).Single());
         }
@@ -56,7 +56,9 @@ namespace BackEnd.Tests
                 Assert.False(album.ThumbAlreadyCached(1, "photo1.jpg", "Bitmap", "other.rc", 10));
 
                 Form window = (Form)Control.FromHandle(handle);
+                ImageControl[] before = window.Controls.OfType<ImageControl>().ToArray();
                 album.FilterOnResourceLocation(200, "app.rc");
+                Assert.All(before, control => Assert.True(control.IsDisposed));
                 ImageControl shown = window.Controls.OfType<ImageControl>().Single();
                 Assert.Equal("photo2.jpg", shown.DialogText);
 
@@ -68,6 +70,12 @@ namespace BackEnd.Tests
                 Assert.Equal(20, segment);
                 Assert.Equal("photo2.jpg", text);
                 Assert.False(album.ImageClickedByUser(ref location, ref segment, ref text));
+
+                album.FilterOnResourceLocation(0, null);
+                before = window.Controls.OfType<ImageControl>().ToArray();
+                Assert.Equal(2, before.Length);
+                album.ClearImagesFromForm();
+                Assert.All(before, control => Assert.True(control.IsDisposed));
             }
         }
 
