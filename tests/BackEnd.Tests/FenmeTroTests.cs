@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using ReferenceConnector;
 using Xunit;
 
@@ -28,16 +29,17 @@ namespace BackEnd.Tests
         {
             ReferenceExtensionPrivate extension = Stand.Load("FenmeTro");
             ReferenceConnectorTransactionStorage storage = Stand.Storage();
+            Action<Form, string> fillAndPress = (dialog, button) =>
+            {
+                dialog.Set("_serverNameBox", Server);
+                dialog.Tick("_checkLogin");
+                dialog.Set("_userNameBox", Stand.User);
+                dialog.Set("_passwordBox", Stand.Password);
+                dialog.Set("_tmBox", "General");
+                dialog.Press(button);
+            };
             Stand.WithDialogs(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateNewConnection),
-                dialog =>
-                {
-                    dialog.Set("_serverNameBox", Server);
-                    dialog.Tick("_checkLogin");
-                    dialog.Set("_userNameBox", Stand.User);
-                    dialog.Set("_passwordBox", Stand.Password);
-                    dialog.Set("_tmBox", "General");
-                    dialog.Press("_TestConnection");
-                },
+                dialog => fillAndPress(dialog, "_TestConnection"),
                 connected => connected.Close(),
                 dialog => dialog.Press("_okButton"));
             Assert.True(storage.Connected);
@@ -46,15 +48,7 @@ namespace BackEnd.Tests
             // OK without Test connects with what the boxes show.
             storage = Stand.Storage();
             Stand.WithDialogs(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateNewConnection),
-                dialog =>
-                {
-                    dialog.Set("_serverNameBox", Server);
-                    dialog.Tick("_checkLogin");
-                    dialog.Set("_userNameBox", Stand.User);
-                    dialog.Set("_passwordBox", Stand.Password);
-                    dialog.Set("_tmBox", "General");
-                    dialog.Press("_okButton");
-                },
+                dialog => fillAndPress(dialog, "_okButton"),
                 refused => refused.Close(),
                 dialog => dialog.Press("Cancelbutton"));
             Assert.True(storage.Connected);
