@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Windows.Forms;
 using GlossaryExtension;
 using Xunit;
@@ -73,6 +75,12 @@ namespace BackEnd.Tests
             string deployed = Path.Combine(Deployment.Public, "Fernwood Labs", "Catalyst 2023", "Plugin", "TabGlossary.dll");
             File.Copy(deployed, Path.Combine(plugins, "TabGlossary.dll"));
             File.Copy(deployed, Path.Combine(plugins, "TabGlossaryCopy.dll"));
+            // A connector in an assembly without title or description is passed over.
+            AssemblyBuilder untitled = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Untitled"), AssemblyBuilderAccess.Save, plugins);
+            TypeBuilder connector = untitled.DefineDynamicModule("Untitled", "Untitled.dll").DefineType("Untitled.Connector", TypeAttributes.Public);
+            connector.SetCustomAttribute(new CustomAttributeBuilder(typeof(GlossaryExtensionAttribute).GetConstructor(new[] { typeof(GlossaryExtensionType) }), new object[] { GlossaryExtensionType.GenericGlossary }));
+            connector.CreateType();
+            untitled.Save("Untitled.dll");
             Deployment.Use(otherPublic);
             GlossaryPrivate glossary = new GlossaryPrivate();
             int listed = 0;

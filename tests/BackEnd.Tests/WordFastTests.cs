@@ -18,15 +18,19 @@ namespace BackEnd.Tests
         {
             ReferenceExtensionPrivate extension = Stand.Load("WordFastServer");
             ReferenceConnectorTransactionStorage storage = Stand.Storage();
+            bool refused = false;
+            // The user name alone is sent too, and refused; then the password is added.
             Stand.WithDialogs(() => extension.Call(ref storage, ReferenceConnectorSubTaskType.CreateNewConnection), dialog =>
             {
                 dialog.Set("serverNameBox", "127.0.0.1");
                 dialog.Set("portNumberBox", Stand.Services.WordFastPort.ToString());
                 dialog.Set("userNameBox", Stand.User);
-                dialog.Set("passwordBox", Stand.Password);
                 dialog.Set("tmNameBox", "General");
                 dialog.Press("okButton");
-            });
+            },
+            message => { refused = true; message.Close(); },
+            dialog => { dialog.Set("passwordBox", Stand.Password); dialog.Press("okButton"); });
+            Assert.True(refused);
             Assert.True(storage.Connected);
             Assert.Equal(Connection(), storage.ConnectionString);
         }
