@@ -657,17 +657,14 @@ namespace WordFastConnector
 
             }
             String[] foundArray = new string[foundCount];
-            // The exact matches fill foundArray in reply order; each is taken once, at j = 0.
+            // The exact matches fill foundArray in reply order.
             int k2 = 0;
             for (int i = 0; i < (szLines.Length - 1); i++)
             {
-                for (int j = 0; j < 2; j++)
+                if (aMatches[i, 0] == "100")
                 {
-                    if (j == 0 && aMatches[i, 0] == "100")
-                    {
-                        foundArray[k2] = aMatches[i, 1];
-                        k2++;
-                    }
+                    foundArray[k2] = aMatches[i, 1];
+                    k2++;
                 }
             }
             _aTranslations = foundArray;
