@@ -360,11 +360,11 @@ namespace EvneTra
                     {
                         if (_catExtensionBaseInterface is IFileIO)
                         {
-                            if (transStorage.TransactSubType == 0)
+                            if (transStorage.TransactSubType == (int)FileIOSubtaskType.OnInsert)
                                 (_catExtensionBaseInterface as IFileIO).OnInsert(ref transStorage);
-                            if (transStorage.TransactSubType == 1)
+                            if (transStorage.TransactSubType == (int)FileIOSubtaskType.OnExtract)
                                 (_catExtensionBaseInterface as IFileIO).OnExtract(ref transStorage);
-                            if (transStorage.TransactSubType == 2)
+                            if (transStorage.TransactSubType == (int)FileIOSubtaskType.OnAlign)
                                 (_catExtensionBaseInterface as IFileIO).OnLoadForAlignment(ref transStorage);
                         }
                     }
@@ -372,9 +372,9 @@ namespace EvneTra
                     {
                         if (_catExtensionBaseInterface is IEvent)
                         {
-                            if (transStorage.TransactSubType == 0)
+                            if (transStorage.TransactSubType == (int)EventSubtaskType.OnStartup)
                                 (_catExtensionBaseInterface as IEvent).OnStartup(ref transStorage);
-                            if (transStorage.TransactSubType == 1)
+                            if (transStorage.TransactSubType == (int)EventSubtaskType.OnShutdown)
                                 (_catExtensionBaseInterface as IEvent).OnShutdown(ref transStorage);
                         }
                     }
