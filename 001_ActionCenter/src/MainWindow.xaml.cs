@@ -97,7 +97,6 @@ namespace ActionCenter
             // they are always reported together.
             wordInstalled = excelInstalled = File.Exists(Path.Combine(rtfPath, "beconv.dll"));
             htmlInstalled = File.Exists(Path.Combine(htmlPath, "beconvh.dll"));
-            excelInstalled = excelInstalled = File.Exists(Path.Combine(rtfPath, "beconv.dll"));
 
             // The number of installed products decides whether the per-product documentation
             // buttons appear.
