@@ -1171,7 +1171,7 @@ namespace CylaDor
 
 			// "x.pohtml" minus four characters gives "x.po". Any other input is written to
 			// "<path>_final" and moved back over the original name after deletion.
-			string implicitEncoding = sourcefilePath.Substring(0, sourcefilePath.Length-4 );
+			string outputFilePath = sourcefilePath.Substring(0, sourcefilePath.Length-4 );
 							
 			// only save out the tmp file if there's an html extension already
 			//on the source file.
@@ -1181,15 +1181,15 @@ namespace CylaDor
 			
 			if(inputExtension == @"pohtml")
 			{
-				implicitEncoding = sourcefilePath.Substring(0, sourcefilePath.Length-4 );
+				outputFilePath = sourcefilePath.Substring(0, sourcefilePath.Length-4 );
 			}
 			else
 			{
-				implicitEncoding = sourcefilePath + "_final";
+				outputFilePath = sourcefilePath + "_final";
 				bItsTheLastStepOfFoursie = true;
 			}
 
-			StreamWriter output_File2 = new StreamWriter(implicitEncoding, false , utf8Encoder);
+			StreamWriter output_File2 = new StreamWriter(outputFilePath, false , utf8Encoder);
 
 			// clean up any to-be-deleted stray empty lines at the beginning of the file
 			if( outputString.Substring( 0, 1 ) == "\n" )
@@ -1207,7 +1207,7 @@ namespace CylaDor
 			File.Delete( sourcefilePath +"tmp" );
 
 			if( bItsTheLastStepOfFoursie )
-				File.Move( implicitEncoding, sourcefilePath );
+				File.Move( outputFilePath, sourcefilePath );
 
 			return "Done";
 
