@@ -306,7 +306,7 @@ namespace CatAndroidRenderer
 		/// </summary>
 		bool ValidateXML(string filename)
 		{		
-			using(XmlReader r = xmlReader = XmlReader.Create(filename))
+			using(xmlReader = XmlReader.Create(filename))
 			{	
 				while (xmlReader.Read())
 				{
@@ -346,9 +346,9 @@ namespace CatAndroidRenderer
 			if (File.Exists(renderingTopImage))
 			{
 				// The image is disposed right away to release its lock on the frame file.
-				Image img9 = Image.FromFile(renderingTopImage);
-				topWidth = img9.Width;
-				img9.Dispose();
+				Image topImage = Image.FromFile(renderingTopImage);
+				topWidth = topImage.Width;
+				topImage.Dispose();
 			}
 			
 			strWtr.Write("<html>\r\n");
