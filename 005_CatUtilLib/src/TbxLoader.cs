@@ -153,14 +153,14 @@ namespace CatUtilLib
                 XDocument tbxDoc = XDocument.Parse(szTBXDoc);
                 int numOfTIGTranslations = 0;
                 XElement tbxRootNode = tbxDoc.Root;
-                XNamespace mms = tbxDoc.Root.Name.Namespace;
+                XNamespace tbxNamespace = tbxDoc.Root.Name.Namespace;
 
                 // TBX files use langSet or langSec depending on dialect. The fallback is only used
                 // when none of the first kind exist, so a file mixing both reads only langSet.
-                var languageSetNodes = tbxRootNode.Descendants(mms + "langSet");
+                var languageSetNodes = tbxRootNode.Descendants(tbxNamespace + "langSet");
                 if (0==languageSetNodes.Count())
                 {
-                    languageSetNodes = tbxRootNode.Descendants(mms + "langSec");
+                    languageSetNodes = tbxRootNode.Descendants(tbxNamespace + "langSec");
                 }
                 foreach (var linguisticSetNode in languageSetNodes)
                 {
@@ -187,10 +187,10 @@ namespace CatUtilLib
                 }
                 // Same fallback idea as for langSet: conceptEntry is used only if no termEntry
                 // elements exist.
-                var termEntryNodes = tbxRootNode.Descendants(mms + "termEntry");
+                var termEntryNodes = tbxRootNode.Descendants(tbxNamespace + "termEntry");
                 if (0 == termEntryNodes.Count())
                 {
-                    termEntryNodes = tbxRootNode.Descendants(mms + "conceptEntry");
+                    termEntryNodes = tbxRootNode.Descendants(tbxNamespace + "conceptEntry");
                 }
 
 
