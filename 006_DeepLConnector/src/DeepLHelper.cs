@@ -99,7 +99,7 @@ namespace DeepLConnector
 			}
 			catch(Exception e)
 			{
-				Debug.WriteLine(e.Message.ToString());
+				Debug.WriteLine(e.Message);
 				return false;
 			}
 		}
@@ -172,7 +172,7 @@ namespace DeepLConnector
 			}
 			catch(Exception e)
 			{
-				Debug.WriteLine(e.Message.ToString());
+				Debug.WriteLine(e.Message);
 				return translations;
 			}
 		}

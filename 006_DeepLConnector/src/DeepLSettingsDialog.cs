@@ -22,7 +22,7 @@ namespace DeepLConnector
         private Button cancelButton;
         private Button okButton;
         private Button helpButton;
-        private GroupBox gboxGoogleAPI;
+        private GroupBox gboxDeepLAPI;
         private Label lbl_DeepLAPI;
         private TextBox txtDeepLAPI;
         public DeepLHelper m_DeepLHelper;
@@ -65,11 +65,11 @@ namespace DeepLConnector
             this.cancelButton = new Button();
             this.okButton = new Button();
             this.helpButton = new Button();
-            this.gboxGoogleAPI = new GroupBox();
+            this.gboxDeepLAPI = new GroupBox();
             this.txtDeepLAPI = new System.Windows.Forms.TextBox();
             this.lbl_DeepLAPI = new System.Windows.Forms.Label();
             this.groupBox2.SuspendLayout();
-            this.gboxGoogleAPI.SuspendLayout();
+            this.gboxDeepLAPI.SuspendLayout();
             this.SuspendLayout();
             // 
             // groupBox2
@@ -126,13 +126,13 @@ namespace DeepLConnector
             this.helpButton.Name = "helpButton";
             this.helpButton.Click += new System.EventHandler(this.helpButton_Click);
             // 
-            // gboxGoogleAPI
+            // gboxDeepLAPI
             // 
-            resources.ApplyResources(this.gboxGoogleAPI, "gboxGoogleAPI");
-            this.gboxGoogleAPI.Controls.Add(this.txtDeepLAPI);
-            this.gboxGoogleAPI.Controls.Add(this.lbl_DeepLAPI);
-            this.gboxGoogleAPI.Name = "gboxGoogleAPI";
-            this.gboxGoogleAPI.TabStop = false;
+            resources.ApplyResources(this.gboxDeepLAPI, "gboxDeepLAPI");
+            this.gboxDeepLAPI.Controls.Add(this.txtDeepLAPI);
+            this.gboxDeepLAPI.Controls.Add(this.lbl_DeepLAPI);
+            this.gboxDeepLAPI.Name = "gboxDeepLAPI";
+            this.gboxDeepLAPI.TabStop = false;
             // 
             // txtDeepLAPI
             // 
@@ -149,7 +149,7 @@ namespace DeepLConnector
             this.AcceptButton = this.okButton;
             resources.ApplyResources(this, "$this");
             this.CancelButton = this.cancelButton;
-            this.Controls.Add(this.gboxGoogleAPI);
+            this.Controls.Add(this.gboxDeepLAPI);
             this.Controls.Add(this.helpButton);
             this.Controls.Add(this.portNumberTB);
             this.Controls.Add(this.cancelButton);
@@ -160,11 +160,11 @@ namespace DeepLConnector
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "DeepLSettingsDialog";
-            this.Load += new System.EventHandler(this.MTSetup_Load);
+            this.Load += new System.EventHandler(this.DeepLSettingsDialog_Load);
             this.groupBox2.ResumeLayout(false);
             this.groupBox2.PerformLayout();
-            this.gboxGoogleAPI.ResumeLayout(false);
-            this.gboxGoogleAPI.PerformLayout();
+            this.gboxDeepLAPI.ResumeLayout(false);
+            this.gboxDeepLAPI.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -234,7 +234,7 @@ namespace DeepLConnector
         /// Fills the controls from the helper held at Load time, so SetConnectionDetails must be
         /// called before the dialog is shown.
         /// </summary>
-        private void MTSetup_Load(object sender, EventArgs e)
+        private void DeepLSettingsDialog_Load(object sender, EventArgs e)
         {
             // Setting Checked to its current value raises no CheckedChanged, so the text boxes are
             // enabled or disabled explicitly below.

@@ -36,10 +36,7 @@ namespace DeepLConnector
 	{
 		public List<Translation> translations;
 	}
-}
 
-namespace DeepLConnector
-{
 	/// <summary>
 	/// The connection settings DeepLHelper holds: the key, the service and proxy addresses, and the
 	/// language pair found by AreTTKLanguagesSupported.
