@@ -29,8 +29,8 @@ namespace DocToHtmlProcessor
 
 			// SVG text with xlink anchors marks slide output; anything else is handled as document
 			// HTML.
-			bool isMathView = content.Contains("<svg") && content.Contains("<a xlink:href=");
-			if (isMathView)
+			bool isSlideView = content.Contains("<svg") && content.Contains("<a xlink:href=");
+			if (isSlideView)
 			{
 				string doc_viewer_end = "</head>";
 				int index_end = content.IndexOf(doc_viewer_end);
@@ -43,25 +43,25 @@ namespace DocToHtmlProcessor
 
 				while (true)
 				{
-					int index2 = content.IndexOf(start_anchor, index);
-					if (index2 < 0)
+					int index_anchor = content.IndexOf(start_anchor, index);
+					if (index_anchor < 0)
 						break;
 
 					// ищем открытие <a ...>
-					int index_gt = content.IndexOfAny("\"\'".ToCharArray(), index2 + start_anchor_length + 1);
-					// The length index_gt - index2 + 1 keeps the closing quote, so tag_a is the
+					int index_gt = content.IndexOfAny("\"\'".ToCharArray(), index_anchor + start_anchor_length + 1);
+					// The length index_gt - index_anchor + 1 keeps the closing quote, so tag_a is the
 					// opening tag up to and including its quoted value.
-					string tag_a = content.Substring(index2, index_gt - (index2 - 1));
+					string tag_a = content.Substring(index_anchor, index_gt - (index_anchor - 1));
 
-					index = index2 + start_anchor_length;
+					index = index_anchor + start_anchor_length;
 
 					// The same opening tag seen again marks the end of this link's region; the
 					// text between the two occurrences is what gets wrapped.
 					int index_end_anchor = content.IndexOf(tag_a, index);
-					if (index_end_anchor >= index2)
+					if (index_end_anchor >= index_anchor)
 					{
 						index = index_end_anchor + start_anchor_length;
-						int index_close_anchor = content.IndexOf("</a>", index2 + start_anchor_length, index_end_anchor - index2);
+						int index_close_anchor = content.IndexOf("</a>", index_anchor + start_anchor_length, index_end_anchor - index_anchor);
 
 						if (index_close_anchor >= 0)
 						{
