@@ -70,7 +70,7 @@ namespace GlossaryExtension
             {
                 try
                 {
-                    connectorImageList.Images.Add((Image)glossaryImages[i]);
+                    connectorImageList.Images.Add(glossaryImages[i]);
                     // Image index i is valid because the image was added just before. When that
                     // add fails, this item is skipped too.
                     glossaryListBox.Items.Add(glossaryConnectors[i].ToString(), i);
