@@ -213,12 +213,12 @@ namespace GoogleAPIConnector
 
                 }
 
-                catch (System.ArgumentNullException exieee)
+                catch (System.ArgumentNullException)
                 {
                     return strText;
 
                 }
-                catch (System.ArgumentException exiiee)
+                catch (System.ArgumentException)
                 {
                     return strText;
 
@@ -260,12 +260,12 @@ namespace GoogleAPIConnector
 
                 }
 
-                catch (System.ArgumentNullException exieee)
+                catch (System.ArgumentNullException)
                 {
                     return strText;
 
                 }
-                catch (System.ArgumentException exiiee)
+                catch (System.ArgumentException)
                 {
                     return strText;
 
