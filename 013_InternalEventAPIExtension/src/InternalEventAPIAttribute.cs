@@ -3,12 +3,12 @@ using System;
 namespace InternalEventAPIExtension {
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class InternalEventAPIAttribute: Attribute {
-        private InternalEventType _evneTraType;
+        private InternalEventType _extensionType;
         public InternalEventAPIAttribute(InternalEventType extensionType) {
-            _evneTraType = extensionType;
+            _extensionType = extensionType;
         }
         public InternalEventType ExtensionType {
-            get { return _evneTraType; }
+            get { return _extensionType; }
         }
     }
 }
