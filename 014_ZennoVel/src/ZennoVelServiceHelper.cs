@@ -158,8 +158,7 @@ namespace ZennoVel
                         {
                             // For an error reply, the body's text becomes the exception message.
                             typeValue = statusResponse.SelectToken(@"['response']['body']");
-                            Exception ex = new Exception(typeValue.ToString());
-                            throw ex;
+                            throw new Exception(typeValue.ToString());
                         }
                     }
                 }
