@@ -74,7 +74,7 @@ namespace MSTranslatorConnector
 
         private IEnumerable<JToken> AllTokens(JArray obj)
         {
-            var toSearch = new Stack<JToken>(((JToken)obj).Children());
+            var toSearch = new Stack<JToken>(obj.Children());
             while (toSearch.Count > 0)
             {
                 var inspected = toSearch.Pop();
@@ -88,13 +88,13 @@ namespace MSTranslatorConnector
 
         private string ParseTranslation(string response)
         {
-            var t1 = (JArray)JsonConvert.DeserializeObject(response);
-            var t2 = AllTokens(t1);
-            var t3 = t2.Where(t => t.Type == JTokenType.Property && ((JProperty)t).Name == "text");
-            if (t3.Count() != 0)
+            var reply = (JArray)JsonConvert.DeserializeObject(response);
+            var tokens = AllTokens(reply);
+            var textProperties = tokens.Where(t => t.Type == JTokenType.Property && ((JProperty)t).Name == "text");
+            if (textProperties.Count() != 0)
             {
-                var t4 = t3.First();
-                string output = t4.First().ToString();
+                var textProperty = textProperties.First();
+                string output = textProperty.First().ToString();
                 return output;
             }
             else
@@ -128,9 +128,9 @@ namespace MSTranslatorConnector
                     var reader = new StreamReader(stream);
                     string response = reader.ReadToEnd();
 
-                    var o = (JObject)JsonConvert.DeserializeObject(response);
-                    var t1 = o.Value<JObject>("translation").Properties();
-                    var dictionary = t1.ToDictionary(k => k.Name, v => v.Value);
+                    var reply = (JObject)JsonConvert.DeserializeObject(response);
+                    var translationLanguages = reply.Value<JObject>("translation").Properties();
+                    var dictionary = translationLanguages.ToDictionary(k => k.Name, v => v.Value);
                     _LanguagesForTranslate = dictionary.Keys.ToList();
                     _LanguagesNamesForTranslate = dictionary.Values.Select(k => k["name"].ToString()).ToList();
                 }
