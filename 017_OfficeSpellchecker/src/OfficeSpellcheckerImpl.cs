@@ -1,4 +1,8 @@
-using System; using Microsoft.VisualBasic; using Microsoft.VisualBasic.CompilerServices; using System.Collections.Generic; using System.Runtime.CompilerServices;
+using System;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 
 
@@ -179,13 +183,13 @@ namespace OfficeSpellchecker
                 // it.
                 Conversions.ToInteger(NewLateBinding.LateGet(wordLanguages, null, "Count", new object[] {}, null, null, null));
 
-                var iLoop = ((System.Collections.IEnumerable)wordLanguages).GetEnumerator();
+                var languageEnumerator = ((System.Collections.IEnumerable)wordLanguages).GetEnumerator();
 
 				try
 				{
-					while (iLoop.MoveNext())
+					while (languageEnumerator.MoveNext())
 					{
-						object wordLanguage = RuntimeHelpers.GetObjectValue(iLoop.Current);
+						object wordLanguage = RuntimeHelpers.GetObjectValue(languageEnumerator.Current);
 						// A language named "(no proofing)" is skipped. The match is case-sensitive
 						// and compares the local name only.
 						if (Operators.CompareString(NewLateBinding.LateGet(wordLanguage, null, "NameLocal", new object[] {}, null, null, null).ToString(), "(no proofing)", false) != 0)
@@ -251,21 +255,21 @@ namespace OfficeSpellchecker
 				}
 				finally
 				{
-					if (iLoop is IDisposable)
+					if (languageEnumerator is IDisposable)
 					{
-						((IDisposable)iLoop).Dispose();
+						((IDisposable)languageEnumerator).Dispose();
 					}
 				}
 				
 
 				if (dictionaryPath.Count > 0)
 				{
-					int loopUpperBound2 = checked(dictionaryPath.Count - 1);
-					for (int loopIndex2 = 0; loopIndex2 <= loopUpperBound2; loopIndex2 = checked(loopIndex2 + 1))
+					int lastPathIndex = checked(dictionaryPath.Count - 1);
+					for (int pathIndex = 0; pathIndex <= lastPathIndex; pathIndex = checked(pathIndex + 1))
 					{
-						if (loopIndex2 < langUpperbound)
+						if (pathIndex < langUpperbound)
 						{
-							LangArray[loopIndex2] = dictionaryPath[loopIndex2];
+							LangArray[pathIndex] = dictionaryPath[pathIndex];
 						}
 					}
 				}
@@ -306,20 +310,20 @@ namespace OfficeSpellchecker
 					// settings.
 					NewLateBinding.LateSet(wordVar, null, "LanguageID", new object[] {dictionaryLanguage}, null, null);
 					NewLateBinding.LateSet(wordVar, null, "NoProofing", new object[] {false}, null, null);
-					var iLoop = ((System.Collections.IEnumerable)NewLateBinding.LateGet(wordVar, null, "GetSpellingSuggestions", new object[] {}, null, null, null)).GetEnumerator();
+					var suggestionEnumerator = ((System.Collections.IEnumerable)NewLateBinding.LateGet(wordVar, null, "GetSpellingSuggestions", new object[] {}, null, null, null)).GetEnumerator();
 					try
 					{
-						while (iLoop.MoveNext())
+						while (suggestionEnumerator.MoveNext())
 						{
-							object suggestion = RuntimeHelpers.GetObjectValue(iLoop.Current);
+							object suggestion = RuntimeHelpers.GetObjectValue(suggestionEnumerator.Current);
 							tempList.Add(Conversions.ToString(NewLateBinding.LateGet(suggestion, null, "Name", new object[] {}, null, null, null)));
 						}
 					}
 					finally
 					{
-						if (iLoop is IDisposable)
+						if (suggestionEnumerator is IDisposable)
 						{
-							((IDisposable)iLoop).Dispose();
+							((IDisposable)suggestionEnumerator).Dispose();
 						}
 					}
 					// As with the dictionary list, the return value is the full suggestion count
@@ -403,20 +407,20 @@ namespace OfficeSpellchecker
 			}
 			else
 			{
-				System.Collections.IEnumerator iLoop = null;
+				System.Collections.IEnumerator documentEnumerator = null;
 				try
 				{
-					iLoop = ((System.Collections.IEnumerable)NewLateBinding.LateGet(wordapp, null, "Documents", new object[] {}, null, null, null)).GetEnumerator();
-					while (iLoop.MoveNext())
+					documentEnumerator = ((System.Collections.IEnumerable)NewLateBinding.LateGet(wordapp, null, "Documents", new object[] {}, null, null, null)).GetEnumerator();
+					while (documentEnumerator.MoveNext())
 					{
-						NewLateBinding.LateCall(RuntimeHelpers.GetObjectValue(iLoop.Current), null, "Close", new object[] {0}, null, null, null, true);
+						NewLateBinding.LateCall(RuntimeHelpers.GetObjectValue(documentEnumerator.Current), null, "Close", new object[] {0}, null, null, null, true);
 					}
 				}
 				finally
 				{
-					if (iLoop is IDisposable)
+					if (documentEnumerator is IDisposable)
 					{
-						((IDisposable)iLoop).Dispose();
+						((IDisposable)documentEnumerator).Dispose();
 					}
 				}
 				try
@@ -479,12 +483,12 @@ namespace OfficeSpellchecker
             }
 			else
 			{
-				int i = int.Parse(dictionaryID) % 256;
+				int wantedLowByte = int.Parse(dictionaryID) % 256;
 				object collLanguages = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(wordapp, null, "Languages", new object[] {}, null, null, null));
 				foreach (object objLanguage in (System.Collections.IEnumerable)collLanguages)
 				{
-					int i2 = int.Parse(NewLateBinding.LateGet(objLanguage, null, "ID", new object[] {}, null, null, null).ToString()) % 256;
-					if (i == i2 && !(NewLateBinding.LateGet(objLanguage, null, "ActiveSpellingDictionary", new object[] {}, null, null, null) == null & NewLateBinding.LateGet(objLanguage, null, "ActiveGrammarDictionary", new object[] {}, null, null, null) == null))
+					int languageLowByte = int.Parse(NewLateBinding.LateGet(objLanguage, null, "ID", new object[] {}, null, null, null).ToString()) % 256;
+					if (wantedLowByte == languageLowByte && !(NewLateBinding.LateGet(objLanguage, null, "ActiveSpellingDictionary", new object[] {}, null, null, null) == null & NewLateBinding.LateGet(objLanguage, null, "ActiveGrammarDictionary", new object[] {}, null, null, null) == null))
 					{
                         hasDictionaryIDRet = int.Parse(NewLateBinding.LateGet(objLanguage, null, "ID", new object[] {}, null, null, null).ToString());
                         return hasDictionaryIDRet;
@@ -510,8 +514,7 @@ namespace OfficeSpellchecker
 			{
 				if (Operators.ConditionalCompareObjectGreater(NewLateBinding.LateGet(NewLateBinding.LateGet(wordapp, null, "Documents", new object[] {}, null, null, null), null, "Count", new object[] {}, null, null, null), 0, false))
 				{
-					object doc = null;
-					doc = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(wordapp, null, "Documents", new object[] {1}, null, null, null));
+					object doc = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(wordapp, null, "Documents", new object[] {1}, null, null, null));
 					object vCont = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(doc, null, "Content", new object[] {}, null, null, null));
 					object[] insertArgs = new object[] { wordToCheck };
 					bool[] insertCopyBack = new bool[] { true };
