@@ -372,7 +372,7 @@ namespace PromtConnector
             catch (Exception ex)
             {
                 //prompts user in case connection isn't established
-                string msgCaption = (string)_resmgr.GetString("objectName", System.Threading.Thread.CurrentThread.CurrentCulture);
+                string msgCaption = _resmgr.GetString("objectName", System.Threading.Thread.CurrentThread.CurrentCulture);
 
                 MessageBox.Show( ex.Message, msgCaption, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 
@@ -528,7 +528,7 @@ namespace PromtConnector
            // "English, UK" both reduce to "English" and are refused.
            if((TransSrcLang == TransTgtLang) || (coreLang(TransSrcLang) == coreLang(TransTgtLang)))
             {
-            transStorage.ErrorMsg = (string)_resmgr.GetString("ErrorSameSourceAndTarget", System.Threading.Thread.CurrentThread.CurrentCulture);
+            transStorage.ErrorMsg = _resmgr.GetString("ErrorSameSourceAndTarget", System.Threading.Thread.CurrentThread.CurrentCulture);
             transStorage.Connected = false;
             return;
             }
@@ -641,7 +641,7 @@ namespace PromtConnector
             if (!LanguagesMatch && (languageDirs.Count > 0))
             {
                 //show error and returns if we couldn't find a matching language setup
-                string msgError = (string)_resmgr.GetString("ErrorLanguagesDoNotMatch", System.Threading.Thread.CurrentThread.CurrentCulture);
+                string msgError = _resmgr.GetString("ErrorLanguagesDoNotMatch", System.Threading.Thread.CurrentThread.CurrentCulture);
                 transStorage.ErrorMsg = msgError;
                 transStorage.Connected = false;
                 return;
