@@ -21,15 +21,8 @@ public sealed class PluginHelpers
 	/// </summary>
 	private static string catalystPath = "";
 
-	/// <summary>
-	/// Unused by name; GetPluginDirectory passes the literal 22 instead, so the two must be kept in
-	/// step by hand.
-	/// </summary>
 	private const int CSIDL_COMMON_STARTMENU = 22;
 
-	/// <summary>
-	/// Unused by name; GetPluginDirectory passes the literal 25 instead.
-	/// </summary>
 	private const int CSIDL_COMMON_DESKTOPDIRECTORY = 25;
 
 	[DllImport("Shell32.DLL")]
@@ -45,24 +38,23 @@ public sealed class PluginHelpers
 	/// <returns>Access Path to Document (or Desktop) Folder on Windows 7 / Vista / 2008</returns>
 	public static string GetPluginDirectory()
 	{
-		string text = "";
 		catalystPath = "Contoso Labs\\Catalyst 2023\\Plugin";
 		// Versions before 6 use the common Start Menu folder, later ones the common desktop
 		// folder; either way only the parent of that folder is kept below.
-		text = ((Environment.OSVersion.Version.Major < 6) ? GetSpecialFolder(22) : GetSpecialFolder(25));
+		string path = ((Environment.OSVersion.Version.Major < 6) ? GetSpecialFolder(CSIDL_COMMON_STARTMENU) : GetSpecialFolder(CSIDL_COMMON_DESKTOPDIRECTORY));
 		// If GetSpecialFolder returned null this throws, and callers see the exception rather than
 		// a null result.
-		int num = text.LastIndexOf(Path.DirectorySeparatorChar);
+		int position = path.LastIndexOf(Path.DirectorySeparatorChar);
 		// Drops the last path segment, so the plugin path is built under the parent of the special
 		// folder.
-		text = text.Remove(num, text.Length - num);
-		text = Path.Combine(text, catalystPath);
+		path = path.Remove(position, path.Length - position);
+		path = Path.Combine(path, catalystPath);
 		// Returns null rather than a path when the folder is absent, so callers must handle null.
-		if (!Directory.Exists(text))
+		if (!Directory.Exists(path))
 		{
 			return null;
 		}
-		return text;
+		return path;
 	}
 
 	/// <summary>
@@ -120,21 +112,21 @@ public sealed class PluginHelpers
 		{
 			Debug.WriteLine("Reference Connector Failed to Get Image " + ex.Message);
 		}
-		catch (ArgumentException ex2)
+		catch (ArgumentException ex)
 		{
-			Debug.WriteLine("Reference Connector Failed to Get Image " + ex2.Message);
+			Debug.WriteLine("Reference Connector Failed to Get Image " + ex.Message);
 		}
-		catch (FileNotFoundException ex3)
+		catch (FileNotFoundException ex)
 		{
-			Debug.WriteLine("Reference Connector Failed to Get Image " + ex3.Message);
+			Debug.WriteLine("Reference Connector Failed to Get Image " + ex.Message);
 		}
-		catch (FileLoadException ex4)
+		catch (FileLoadException ex)
 		{
-			Debug.WriteLine("Reference Connector Failed to Get Image " + ex4.Message);
+			Debug.WriteLine("Reference Connector Failed to Get Image " + ex.Message);
 		}
-		catch (BadImageFormatException ex5)
+		catch (BadImageFormatException ex)
 		{
-			Debug.WriteLine("Reference Connector Failed to Get Image " + ex5.Message);
+			Debug.WriteLine("Reference Connector Failed to Get Image " + ex.Message);
 		}
 		// Null when the resource is missing or any listed load error occurs; other exception types
 		// are not caught here.

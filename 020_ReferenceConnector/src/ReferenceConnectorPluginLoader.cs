@@ -38,9 +38,9 @@ internal class ReferenceConnectorPluginLoader
 		{
 			Debug.WriteLine("Reference Connector Exception loading plugin. " + ex.Message);
 		}
-		catch (FileLoadException ex2)
+		catch (FileLoadException ex)
 		{
-			Debug.WriteLine("Reference Connector Exception loading plugin. " + ex2.Message);
+			Debug.WriteLine("Reference Connector Exception loading plugin. " + ex.Message);
 		}
 		return null;
 	}

@@ -196,8 +196,8 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 		customType = null;
 		try
 		{
-			List<TmDetails> list = new List<TmDetails>();
-			List<TmDetails> list2 = new List<TmDetails>();
+			List<TmDetails> tmCandidates = new List<TmDetails>();
+			List<TmDetails> mtCandidates = new List<TmDetails>();
 			string[] files;
 			// May be null, in which case Directory.GetFiles throws ArgumentNullException, caught
 			// by the outer handler.
@@ -211,26 +211,25 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 				Debug.WriteLine("Reference Connector Path too long. " + ex.Message);
 				return null;
 			}
-			catch (DirectoryNotFoundException ex2)
+			catch (DirectoryNotFoundException ex)
 			{
-				Debug.WriteLine("Reference Connector Directory not found. " + ex2.Message);
+				Debug.WriteLine("Reference Connector Directory not found. " + ex.Message);
 				return null;
 			}
-			catch (IOException ex3)
+			catch (IOException ex)
 			{
-				Debug.WriteLine("Reference Connector IO exception. " + ex3.Message);
+				Debug.WriteLine("Reference Connector IO exception. " + ex.Message);
 				return null;
 			}
-			catch (UnauthorizedAccessException ex4)
+			catch (UnauthorizedAccessException ex)
 			{
-				Debug.WriteLine("Reference Connector unauthorize access. " + ex4.Message);
+				Debug.WriteLine("Reference Connector unauthorize access. " + ex.Message);
 				return null;
 			}
-			string[] array = files;
-			foreach (string text in array)
+			foreach (string file in files)
 			{
-				Assembly assembly = LoadPlugin(text);
-				if ((Assembly)null == assembly)
+				Assembly assembly = LoadPlugin(file);
+				if (null == assembly)
 				{
 					continue;
 				}
@@ -238,15 +237,15 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 				AssemblyTitleAttribute assemblyTitleAttribute;
 				// Declared per file, not per type, so an identifier from an earlier type in the
 				// same assembly carries over to later types lacking one.
-				string text2 = "";
+				string identifier = "";
 				try
 				{
 					assemblyDescriptionAttribute = (AssemblyDescriptionAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyDescriptionAttribute));
 					assemblyTitleAttribute = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyTitleAttribute));
 				}
-				catch (AmbiguousMatchException ex5)
+				catch (AmbiguousMatchException ex)
 				{
-					Debug.WriteLine("Reference Connector ambiguous match " + ex5.Message);
+					Debug.WriteLine("Reference Connector ambiguous match " + ex.Message);
 					// One ambiguous attribute aborts the whole search, not just this file.
 					return null;
 				}
@@ -260,23 +259,21 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 						{
 							customAttributes = type.GetCustomAttributes(inherit: true);
 						}
-						catch (InvalidOperationException ex6)
+						catch (InvalidOperationException ex)
 						{
-							Debug.WriteLine("Reference Connector Invalid Operation. " + ex6.Message);
+							Debug.WriteLine("Reference Connector Invalid Operation. " + ex.Message);
 							// A failure reading attributes on any one type stops the search for
 							// all remaining plugins.
 							return null;
 						}
-						catch (TypeLoadException ex7)
+						catch (TypeLoadException ex)
 						{
-							Debug.WriteLine("Reference Connector Failed to create connector object. " + ex7.Message);
+							Debug.WriteLine("Reference Connector Failed to create connector object. " + ex.Message);
 							return null;
 						}
-						object[] array2 = customAttributes;
-						foreach (object obj in array2)
+						foreach (object attribute in customAttributes)
 						{
-							Type type2 = obj.GetType();
-							if (typeof(ReferenceConnectorAttribute) != type2)
+							if (typeof(ReferenceConnectorAttribute) != attribute.GetType())
 							{
 								continue;
 							}
@@ -289,17 +286,15 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 							// A GenericTm request accepts GenericTm, FullTm and GenericMt
 							// connectors; a FullTm request accepts FullTm and GenericMt, though
 							// GenericMt is later dropped for FullTm.
-							if (((ReferenceConnectorAttribute)obj).ExtensionType != extType && ((ReferenceConnectorAttribute)obj).ExtensionType != ReferenceConnectorType.FullTm && ((ReferenceConnectorAttribute)obj).ExtensionType != ReferenceConnectorType.GenericMt)
+							if (((ReferenceConnectorAttribute)attribute).ExtensionType != extType && ((ReferenceConnectorAttribute)attribute).ExtensionType != ReferenceConnectorType.FullTm && ((ReferenceConnectorAttribute)attribute).ExtensionType != ReferenceConnectorType.GenericMt)
 							{
 								continue;
 							}
-							foreach (object obj2 in customAttributes)
+							foreach (object identifierAttribute in customAttributes)
 							{
-								Type type3 = obj2.GetType();
-								Type typeFromHandle = typeof(ConnectorIdentifier);
-								if (type3 == typeFromHandle)
+								if (identifierAttribute.GetType() == typeof(ConnectorIdentifier))
 								{
-									text2 = ((ConnectorIdentifier)obj2).IdentifierString;
+									identifier = ((ConnectorIdentifier)identifierAttribute).IdentifierString;
 								}
 							}
 							// An exact class-name match returns at once and skips the selection
@@ -320,48 +315,48 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 							item.ClassType = type;
 							item.Description = assemblyDescriptionAttribute.Description;
 							item.AssemblyTitle = assemblyTitleAttribute.Title;
-							item.AssemblyIdentifier = text2;
-							// list holds TM candidates and list2 MT candidates; a FullTm request
+							item.AssemblyIdentifier = identifier;
+							// tmCandidates holds TM connectors and mtCandidates MT ones; a FullTm request
 							// keeps only connectors declared FullTm.
-							if (((ReferenceConnectorAttribute)obj).ExtensionType == ReferenceConnectorType.GenericMt)
+							if (((ReferenceConnectorAttribute)attribute).ExtensionType == ReferenceConnectorType.GenericMt)
 							{
 								if (ReferenceConnectorType.FullTm != extType)
 								{
-									list2.Add(item);
+									mtCandidates.Add(item);
 								}
 							}
 							else if (ReferenceConnectorType.FullTm != extType)
 							{
-								list.Add(item);
+								tmCandidates.Add(item);
 							}
-							else if (((ReferenceConnectorAttribute)obj).ExtensionType == ReferenceConnectorType.FullTm)
+							else if (((ReferenceConnectorAttribute)attribute).ExtensionType == ReferenceConnectorType.FullTm)
 							{
-								list.Add(item);
+								tmCandidates.Add(item);
 							}
 						}
 					}
 				}
-				catch (Exception ex8)
+				catch (Exception ex)
 				{
-					Debug.WriteLine("Reference Connector Couldn't find assembly to run connector: " + ex8.Message);
+					Debug.WriteLine("Reference Connector Couldn't find assembly to run connector: " + ex.Message);
 				}
 			}
 			// More than one candidate in total needs a choice, by the user or by
 			// ConnectorClassName.
-			if (list.Count + list2.Count > 1)
+			if (tmCandidates.Count + mtCandidates.Count > 1)
 			{
 				TmSelect tmSelect = new TmSelect();
-				foreach (TmDetails item3 in list)
+				foreach (TmDetails candidate in tmCandidates)
 				{
-					tmSelect.tmConnectors.Add(item3.AssemblyTitle);
-					tmSelect.tmImages.Add(item3.ConnectorImage);
+					tmSelect.tmConnectors.Add(candidate.AssemblyTitle);
+					tmSelect.tmImages.Add(candidate.ConnectorImage);
 				}
-				foreach (TmDetails item4 in list2)
+				foreach (TmDetails candidate in mtCandidates)
 				{
-					tmSelect.mtConnectors.Add(item4.AssemblyTitle);
-					tmSelect.mtImages.Add(item4.ConnectorImage);
+					tmSelect.mtConnectors.Add(candidate.AssemblyTitle);
+					tmSelect.mtImages.Add(candidate.ConnectorImage);
 				}
-				string text3 = "";
+				string selection = "";
 				if (ConnectorClassName == null)
 				{
 					// Only a null name shows the dialog; an empty name skips it and the selection
@@ -370,79 +365,78 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 				}
 				else
 				{
-					text3 = ConnectorClassName;
+					selection = ConnectorClassName;
 				}
 				// MT candidates are appended after TM ones, so on an ambiguous match a TM
 				// connector wins.
-				foreach (TmDetails item5 in list2)
+				foreach (TmDetails candidate in mtCandidates)
 				{
-					list.Add(item5);
+					tmCandidates.Add(candidate);
 				}
-				foreach (TmDetails item6 in list)
+				foreach (TmDetails candidate in tmCandidates)
 				{
-					if (text3 == "")
+					if (selection == "")
 					{
-						int num2 = 0;
 						// The selection may read "Title - extra"; text before the first " - " is
 						// kept. For "Acme TM - v2" the index is 7, giving "Acme TM".
-						num2 = tmSelect.ConnectorSelection.IndexOf(" - ");
+						int dashIndex = tmSelect.ConnectorSelection.IndexOf(" - ");
 						try
 						{
-							text3 = ((num2 <= 0) ? tmSelect.ConnectorSelection : tmSelect.ConnectorSelection.Remove(num2, tmSelect.ConnectorSelection.Length - num2));
+							selection = ((dashIndex <= 0) ? tmSelect.ConnectorSelection : tmSelect.ConnectorSelection.Remove(dashIndex, tmSelect.ConnectorSelection.Length - dashIndex));
 						}
-						catch (ArgumentOutOfRangeException ex9)
+						catch (ArgumentOutOfRangeException ex)
 						{
-							Debug.WriteLine("Reference Connector Argument out of Range. " + ex9.Message);
+							Debug.WriteLine("Reference Connector Argument out of Range. " + ex.Message);
 							return null;
 						}
 					}
 					// Matching is by substring, so a short title contained in a longer selection
 					// can pick the wrong connector. Identifiers of one character or less are
 					// ignored.
-					if (text3.Contains(item6.AssemblyTitle) || (item6.AssemblyIdentifier.Length > 1 && text3.Contains(item6.AssemblyIdentifier)))
+					if (selection.Contains(candidate.AssemblyTitle) || (candidate.AssemblyIdentifier.Length > 1 && selection.Contains(candidate.AssemblyIdentifier)))
 					{
-						customType = item6.ClassType;
-						return item6.Plugin;
+						customType = candidate.ClassType;
+						return candidate.Plugin;
 					}
 				}
 				return null;
 			}
 			// Exactly one candidate is returned without asking the user.
-			if (list.Count == 1)
+			if (tmCandidates.Count == 1)
 			{
-				foreach (TmDetails item7 in list)
+				foreach (TmDetails candidate in tmCandidates)
 				{
-					customType = item7.ClassType;
-					return item7.Plugin;
+					customType = candidate.ClassType;
+					return candidate.Plugin;
 				}
 			}
-			if (list2.Count == 1)
+			if (mtCandidates.Count == 1)
 			{
-				foreach (TmDetails item8 in list2)
+				foreach (TmDetails candidate in mtCandidates)
 				{
-					customType = item8.ClassType;
-					return item8.Plugin;
+					customType = candidate.ClassType;
+					return candidate.Plugin;
 				}
 			}
 		}
-		catch (ArgumentNullException ex10)
+		catch (ArgumentNullException ex)
 		{
-			Debug.WriteLine("Reference Connector Failed. " + ex10.Message);
+			Debug.WriteLine("Reference Connector Failed. " + ex.Message);
 			return null;
 		}
-		catch (ArgumentException ex11)
+		catch (ArgumentException ex)
 		{
-			Debug.WriteLine("Reference Connector Failed. " + ex11.Message);
+			Debug.WriteLine("Reference Connector Failed. " + ex.Message);
 			return null;
 		}
-		catch (DirectoryNotFoundException ex12)
+		catch (DirectoryNotFoundException ex)
 		{
-			Debug.WriteLine("Reference Connector Failed. " + ex12.Message);
+			Debug.WriteLine("Reference Connector Failed. " + ex.Message);
 			return null;
 		}
-		catch (Exception ex13)
+		catch (Exception ex)
 		{
-			Debug.WriteLine("Reference Connector Failed. " + ex13.Message);
+			Debug.WriteLine("Reference Connector Failed. " + ex.Message);
 			return null;
 		}
 		// Reached when no candidate was found.
@@ -473,11 +467,11 @@ public class ReferenceExtensionPrivate : IReferenceConnectorPrivate
 		object obj = null;
 		try
 		{
-			if (plugin == (Assembly)null)
+			if (plugin == null)
 			{
 				return null;
 			}
-			if ((Type)null == typeToCreate)
+			if (null == typeToCreate)
 			{
 				return null;
 			}
