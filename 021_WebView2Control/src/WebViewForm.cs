@@ -38,8 +38,7 @@ namespace WebView2Control
 
         public void Navigate(string szURL)
         {
-            System.Net.IWebProxy wp = new System.Net.WebProxy(szURL);
-            webEdgeBrowser.Source = ((System.Net.WebProxy)wp).Address;
+            webEdgeBrowser.Source = new System.Net.WebProxy(szURL).Address;
         }
 
         private void textAddress_KeyDown(object sender, KeyEventArgs e)
