@@ -658,13 +658,13 @@ namespace WordFastConnector
             }
             String[] foundArray = new string[foundCount];
             // The exact matches fill foundArray in reply order.
-            int k2 = 0;
+            int foundIndex = 0;
             for (int i = 0; i < (szLines.Length - 1); i++)
             {
                 if (aMatches[i, 0] == "100")
                 {
-                    foundArray[k2] = aMatches[i, 1];
-                    k2++;
+                    foundArray[foundIndex] = aMatches[i, 1];
+                    foundIndex++;
                 }
             }
             _aTranslations = foundArray;
@@ -683,17 +683,17 @@ namespace WordFastConnector
         /// </summary>
         void IReferenceConnectorExtension.RunGetFuzzyTranslations(ref ReferenceConnectorTransactionStorage transStorage)
         {
-            string szResult, translationSource2;
+            string szResult, lookupText;
             string[] szLines, szCells;
             FuzzyMatches[] aMatches, foundArray;
             int numberOfFoundFuzzyMatches = 0;
             /* RunGetFuzzyTranslations method uses the parameters of the passed data object to get an arraylist of 
             fuzzy translations for the passed source string */
-            translationSource2 = transStorage.SearchString;
-            translationSource2 = ConvertCharactersBeforeLookup(translationSource2);
+            lookupText = transStorage.SearchString;
+            lookupText = ConvertCharactersBeforeLookup(lookupText);
             try
             {
-                TalkToServer(5, translationSource2, 5000);
+                TalkToServer(5, lookupText, 5000);
                 szResult = ConvertCharactersAfterLookup(GetReplyFromServer(0));
             }
             catch (Exception e)
