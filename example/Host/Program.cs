@@ -151,9 +151,9 @@ namespace Host
         private static void Batch(ReferenceExtensionPrivate extension, ref ReferenceConnectorTransactionStorage storage, string[] texts)
         {
             // Under Mono each queued request may hold one pool thread while it waits for
-            // another, so the pool is sized to the batch.
+            // another, so the pool's ceiling gives every request its second thread.
             storage.MinThreads = Math.Max(2, texts.Length + 2);
-            storage.MaxThreads = Math.Max(8, texts.Length + 2);
+            storage.MaxThreads = Math.Max(8, 2 * texts.Length + 2);
             Call(extension, ref storage, ReferenceConnectorSubTaskType.SetThreadPoolSize);
             Call(extension, ref storage, ReferenceConnectorSubTaskType.ResetTranslationList);
             for (int i = 0; i < texts.Length; i++)
