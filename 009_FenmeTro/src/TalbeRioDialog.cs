@@ -63,21 +63,8 @@ namespace FenmeTro
                 _targetComboBox.Items.Clear();
 
                 // When the address check returns true, data flows the other way: the boxes are
-                // overwritten from vConnectionObj and the login box is ticked. Otherwise the typed
-                // server always reaches vConnectionObj, and the login values only while the login
-                // box is ticked; unticked, they stay as the address check cleared them.
-                if (!vConnectionObj.IsCredentialsEmbeddedServerUrl(_serverNameBox.Text))
-                {
-                    vConnectionObj.ServerName = _serverNameBox.Text;
-                    if (_checkLogin.Checked == true)
-                    {
-                        vConnectionObj.UserName = _userNameBox.Text;
-                        vConnectionObj.Password = _passwordBox.Text;
-                        vConnectionObj.TmName = _tmBox.Text;
-                        vConnectionObj.TmUpdatePassword = _tmUpdatePwdBox.Text;
-                    }
-                }
-                else
+                // overwritten from vConnectionObj and the login box is ticked.
+                if (!CopyBoxesToConnection())
                 {
                     _checkLogin.Checked = true;
                     _serverNameBox.Text = vConnectionObj.ServerName;
@@ -150,6 +137,28 @@ namespace FenmeTro
             }
         }
 
+        /// <summary>
+        /// Copies the boxes into vConnectionObj: the typed server always, the login values only
+        /// while the login box is ticked (unticked, they stay as the address check cleared them).
+        /// False, with nothing copied, when the address check finds the login in the typed address.
+        /// </summary>
+        private bool CopyBoxesToConnection()
+        {
+            if (vConnectionObj.IsCredentialsEmbeddedServerUrl(_serverNameBox.Text))
+            {
+                return false;
+            }
+            vConnectionObj.ServerName = _serverNameBox.Text;
+            if (_checkLogin.Checked == true)
+            {
+                vConnectionObj.UserName = _userNameBox.Text;
+                vConnectionObj.Password = _passwordBox.Text;
+                vConnectionObj.TmName = _tmBox.Text;
+                vConnectionObj.TmUpdatePassword = _tmUpdatePwdBox.Text;
+            }
+            return true;
+        }
+
         private void _okButton_Click(object sender, System.EventArgs e)
         {
             if (true == CleaningUp && string.Empty == _tmUpdatePwdBox.Text)
@@ -159,16 +168,7 @@ namespace FenmeTro
             }
 
             // The boxes are read as Test reads them, so this connects with what the dialog shows.
-            if (!vConnectionObj.IsCredentialsEmbeddedServerUrl(_serverNameBox.Text))
-            {
-                vConnectionObj.ServerName = _serverNameBox.Text;
-                if (_checkLogin.Checked == true)
-                {
-                    vConnectionObj.UserName = _userNameBox.Text;
-                    vConnectionObj.Password = _passwordBox.Text;
-                    vConnectionObj.TmName = _tmBox.Text;
-                }
-            }
+            CopyBoxesToConnection();
             vConnectionObj.TmUpdatePassword = _tmUpdatePwdBox.Text;
             vConnectionObj.RunConnect();
             if (vConnectionObj.ConnectedSuccess)
