@@ -154,6 +154,7 @@ namespace PromtConnector
 
             try
             {
+                string protectedPassword = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(proMTPassword), null, DataProtectionScope.CurrentUser));
                 if (SubKeyExist(registryKey))
                 {
                     // The key is deleted and recreated so that values no longer written do not
@@ -165,7 +166,7 @@ namespace PromtConnector
                     rk.SetValue("HasProxy", proxySettings);
                     rk.SetValue("PROMTFirstRun", false);
                     rk.SetValue("PROMTServer", proMTUrl);
-                    rk.SetValue("PROMTPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(proMTPassword), null, DataProtectionScope.CurrentUser)));
+                    rk.SetValue("PROMTPassword", protectedPassword);
                     rk.SetValue("PROMTUsername", proMTUsername);
                     rk.SetValue("PROMTLangDirs", strLanguageDirs);
                     rk.SetValue("PROMTSelectedDirection", nSelectedDirection);
@@ -178,7 +179,7 @@ namespace PromtConnector
                     rk.SetValue("HasProxy", proxySettings);
                     rk.SetValue("PROMTFirstRun", false);
                     rk.SetValue("PROMTServer", proMTUrl);
-                    rk.SetValue("PROMTPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(proMTPassword), null, DataProtectionScope.CurrentUser)));
+                    rk.SetValue("PROMTPassword", protectedPassword);
                     rk.SetValue("PROMTUsername", proMTUsername);
                     rk.SetValue("PROMTLangDirs", strLanguageDirs);
                     rk.SetValue("PROMTSelectedDirection", nSelectedDirection);
