@@ -411,11 +411,7 @@ namespace CatUtilLib
 			_parentFilename = parentName;
 			SuspendLayout();
 			// The controls of the previous filter are disposed; their images stay with _Thumbs.
-			foreach(Control control in this.Controls.Cast<Control>().ToArray())
-			{
-				control.Dispose();
-			}
-			Controls.Clear();
+			DisposeControls();
 			foreach (ThumbnailStruct thumb in _Thumbs)
 			{
 				// we filter on the parent if there is one. We don't let objects with the same resource type across
@@ -442,13 +438,21 @@ namespace CatUtilLib
 				thumb.Dispose();
 			}
 			_Thumbs.Clear();
-			// A copy, because disposing a control removes it from Controls.
+			DisposeControls();
+			ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// Disposes the shown controls and empties Controls. A copy is walked, because disposing a
+		/// control removes it from Controls.
+		/// </summary>
+		void DisposeControls()
+		{
 			foreach(Control control in this.Controls.Cast<Control>().ToArray())
 			{
 				control.Dispose();
 			}
 			Controls.Clear();
-			ResumeLayout(false);
 		}
 
 		/// <summary>
